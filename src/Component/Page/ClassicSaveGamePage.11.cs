@@ -1,0 +1,31 @@
+using UnityEngine;
+using System;
+using Assets.Scripts.Model.Managers;
+using DG.Tweening;
+using Assets.Scripts.Model.Stats;
+using Object = UnityEngine.Object;
+
+namespace Assets.Scripts.Component.Page
+{
+    public partial class ClassicSaveGamePage : BaseGamePage
+    {
+        /// <summary>
+        /// Mutable reference type: copies share state, so changing X or Y affects every holder of
+        /// the same instance.
+        /// </summary>
+        public class Point
+        {
+            public int X;
+            public int Y;
+
+            /// <summary>
+            /// No range check, so negative or out-of-grid values are stored as given.
+            /// </summary>
+            public Point(int inX, int inY)
+            {
+                X = inX;
+                Y = inY;
+            }
+        }
+    }
+}

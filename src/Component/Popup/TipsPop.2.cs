@@ -1,0 +1,369 @@
+namespace Assets.Scripts.Component.Popup
+{
+    using Assets.Scripts.Component.Element;
+    using Assets.Scripts.Component.Page;
+    using Assets.Scripts.Data;
+    using Assets.Scripts.Util;
+    using Soomla.Store;
+    using System;
+    using UnityEngine;
+
+    /// <summary>
+    /// Confirmation pop-up for unlocking a prop slot with coins. The unlock itself is left to
+    /// UnlockAction; this class only checks the balance and closes.
+    /// </summary>
+    public class TipsUnLockPropSlotPop : Pop
+    {
+        /// <summary>
+        /// Created lazily by Instance and reused for every later call, so fields set by Intial
+        /// carry over between shows.
+        /// </summary>
+        private static TipsUnLockPropSlotPop _instance;
+        private UILabel coinLabel;
+        private GameObject coinAddGo;
+        public int CoinCost;
+        public int CoinNow;
+        private GameObject Container;
+        public int SlotIndex;
+        public Action UnlockAction;
+        private UILabel contentLabel;
+        private GameObject BuyMoreContainer;
+        
+        public static TipsUnLockPropSlotPop Instance
+        {
+            get
+            {
+                if (_instance != null)
+                {
+                    return _instance;
+                }
+                // Attached under the first UIRoot, so at least one UIRoot must exist before
+                // Instance is first read.
+                _instance = UIRoot.list[0].gameObject.AddGo("TipsUnLockPropSlotPop", "POP").AddComponent<TipsUnLockPropSlotPop>();
+                // Initialize builds the child widgets, so it must run before Intial touches
+                // coinLabel or contentLabel.
+                _instance.Initialize();
+                return _instance;
+            }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            this.Container = base.gameObject.AddGo("Container", string.Empty);
+            this.IntialBuyMore();
+        }
+
+        public void IntialBuyMore()
+        {
+            this.BuyMoreContainer = this.Container.AddGo("BuyMore", string.Empty);
+            // The mask is sized to the root's manual resolution, so the whole design area stays
+            // covered behind the dialog.
+            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            sprite.color = new Color(0f, 0f, 0f, 0.5f);
+            // An empty click handler lets the mask take taps, so widgets behind the dialog cannot
+            // be pressed.
+            sprite.AddClickTrigger<UI2DSprite>(new EventDelegate());
+            UI2DSprite sprite2 = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
+            this.contentLabel = sprite2.gameObject.AddTTLabel("contentLabel", Res.Arial, 21f, new Vector2(152.8f, 66.8f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
+            this.contentLabel.fontStyle = FontStyle.Bold;
+            this.contentLabel.pivot = UIWidget.Pivot.Left;
+            this.contentLabel.color = new Color(1f, 1f, 1f);
+            this.contentLabel.spacingX = 2;
+            this.contentLabel.spacingY = 3;
+            this.contentLabel.transform.localPosition = new Vector3(-153f, 66.8f);
+            this.contentLabel.text = string.Empty;
+            sprite2.gameObject.AddUISprite("coinSprite", "TRoot", "coins", 0, new Vector2(0f, 3.9f), false);
+            this.coinLabel = sprite2.gameObject.AddTTLabel("coinLabel", Res.Arial, 28f, new Vector2(0f, 0f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
+            this.coinLabel.color = new Color(1f, 0.90196f, 0f, 1f);
+            this.coinLabel.fontStyle = FontStyle.Bold;
+            this.coinLabel.effectStyle = UILabel.Effect.Shadow;
+            this.coinLabel.pivot = UIWidget.Pivot.Center;
+            this.coinLabel.transform.localPosition = new Vector3(-2.4f, 2.1f, 0f);
+            // Shows the stored balance until Intial overwrites it with CoinNow.
+            this.coinLabel.text = PlayerData.Instance.Coins.ToString();
+            this.coinAddGo = sprite2.gameObject.AddGo("coinAddGo", string.Empty);
+            ButtonEle ele = this.coinAddGo.AddComponent<ButtonEle>();
+            ele.Initialize(2, new Vector2(77.3f, 2.8f), Res.SpriteGet("Protack", "btn_add", false), Res.SpriteGet("Protack", "btn_add_on", false), null, true);
+            ele.OnRelease += new Action<GameObject>(this.OnCoinAddRelease);
+            ButtonEle ele2 = sprite2.gameObject.AddGo("btnUnlock", string.Empty).AddComponent<ButtonEle>();
+            ele2.Initialize(2, new Vector2(-107.1f, -70.6f), Res.SpriteGet("TRoot", "btn_unlock", false), null, null, true);
+            ele2.OnRelease += new Action<GameObject>(this.OnUnlockRelease);
+            ButtonEle ele3 = sprite2.gameObject.AddGo("btnClose", string.Empty).AddComponent<ButtonEle>();
+            ele3.Initialize(2, new Vector2(98.3f, -70.6f), Res.SpriteGet("TRoot", "btn_no", false), null, null, true);
+            ele3.OnRelease += new Action<GameObject>(this.OnCloseRelease);
+        }
+
+        /// <summary>
+        /// Valid slots are 1 to 6. Any other value returns early and leaves the previous slot, cost
+        /// and text on screen.
+        /// </summary>
+        public void Intial(int inIndex)
+        {
+            if ((inIndex < 1) || (inIndex > 6))
+            {
+                return;
+            }
+            this.SlotIndex = inIndex;
+            // When the page is absent, CoinNow keeps whatever value it held from the last call.
+            if (ChosePropertyPage.Instance != null)
+            {
+                this.CoinNow = ChosePropertyPage.Instance.nowCoin;
+            }
+            this.coinLabel.text = this.CoinNow.ToString();
+            // The slot number is 1-based and the price table is 0-based, so slot 3 reads
+            // PropSlotPrice[2].
+            this.CoinCost = GameConfig.PropSlotPrice[this.SlotIndex - 1];
+            // The [ffe600]...[-] markup colours only the price in NGUI, in the same yellow as the
+            // coin label.
+            this.contentLabel.text = Res.WordsGet("words_2", "UNLOCK_PROP_SLOT_1", true) + " [ffe600]" + this.CoinCost.ToString() + "[-] " + Res.WordsGet("words_2", "UNLOCK_PROP_SLOT_2", true) + "\n" + Res.WordsGet("words_2", "UNLOCK_PROP_SLOT_3", true);
+        }
+
+        public override void Show(bool autoClose = true)
+        {
+            base.Show(autoClose);
+        }
+
+        /// <summary>
+        /// Reads the balance from PlayerData again after a store purchase and asks the page to
+        /// update its own coin display. CoinNow is not changed here.
+        /// </summary>
+        private void CoinRefresh()
+        {
+            this.coinLabel.text = PlayerData.Instance.Coins.ToString();
+            if (ChosePropertyPage.Instance != null)
+            {
+                ChosePropertyPage.Instance.RefreshCoin();
+            }
+        }
+
+        private void OnCoinAddRelease(GameObject go)
+        {
+            StorePop.Instance.Show(true);
+            // The callback is set after Show, so the store reports balance changes back to this
+            // dialog.
+            StorePop.Instance.BalanceChangedAction = new Action(this.CoinRefresh);
+        }
+
+        private void OnUnlockRelease(GameObject go)
+        {
+            // The check uses CoinNow, the value captured in Intial, not the current PlayerData
+            // balance.
+            if (this.CoinNow < this.CoinCost)
+            {
+                // When coins are short, the dialog stays open and the tips pop-up is shown on top
+                // of it.
+                TipsPop.Instance.Show(true);
+                TipsPop.Instance.CoinRefreshAction = new Action(this.CoinRefresh);
+            }
+            else
+            {
+                if (this.UnlockAction != null)
+                {
+                    // UnlockAction may be null; the dialog still closes without doing any unlock.
+                    this.UnlockAction();
+                }
+                base.Close();
+            }
+        }
+
+        private void OnCloseRelease(GameObject go)
+        {
+            base.Close();
+        }
+
+        protected override void Update()
+        {
+            base.Update();
+        }
+    }
+
+    /// <summary>
+    /// Offers a paid unlock for a scene. The purchase goes through the Soomla store, and
+    /// UnlockAction runs on the balance-change event.
+    /// </summary>
+    public class TipsUnLockScenePop : Pop
+    {
+        public Action<string> UnlockAction;
+        private UILabel contentLabel;
+        private GameObject Container;
+        private GameObject BuyMoreContainer;
+        private static TipsUnLockScenePop _instance;
+        public int SceneIndex;
+
+        public static TipsUnLockScenePop Instance
+        {
+            get
+            {
+                if (_instance != null)
+                {
+                    return _instance;
+                }
+                // Built once under the first UIRoot and reused, like the prop slot pop-up.
+                _instance = UIRoot.list[0].gameObject.AddGo("TipsUnLockScenePop", "POP").AddComponent<TipsUnLockScenePop>();
+                _instance.Initialize();
+                return _instance;
+            }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            this.Container = base.gameObject.AddGo("Container", string.Empty);
+            this.IntialBuyMore();
+        }
+
+        public void IntialBuyMore()
+        {
+            this.BuyMoreContainer = this.Container.AddGo("BuyMore", string.Empty);
+            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            sprite.color = new Color(0f, 0f, 0f, 0.5f);
+            sprite.AddClickTrigger<UI2DSprite>(new EventDelegate());
+            UI2DSprite sprite2 = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
+            UI2DSprite sprite3 = sprite2.gameObject.AddUISprite("star", "choose_bg", "star2", 0, new Vector2(-3.4f, 83f), false);
+            this.contentLabel = sprite2.gameObject.AddTTLabel("contentLabel", Res.Arial, 24f, new Vector2(0f, 0f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
+            this.contentLabel.fontStyle = FontStyle.Bold;
+            this.contentLabel.pivot = UIWidget.Pivot.Left;
+            this.contentLabel.color = new Color(1f, 1f, 1f);
+            this.contentLabel.spacingX = 1;
+            this.contentLabel.spacingY = 6;
+            this.contentLabel.transform.localPosition = new Vector3(-175.1f, 47.8f);
+            this.contentLabel.text = string.Empty;
+            ButtonEle ele = sprite2.gameObject.AddGo("btnUnlock", string.Empty).AddComponent<ButtonEle>();
+            ele.Initialize(2, new Vector2(-107.1f, -70.6f), Res.SpriteGet("TRoot", "btn_unlock", false), null, null, true);
+            ele.OnRelease += new Action<GameObject>(this.OnUnlockRelease);
+            ButtonEle ele2 = sprite2.gameObject.AddGo("btnClose", string.Empty).AddComponent<ButtonEle>();
+            ele2.Initialize(2, new Vector2(98.3f, -70.6f), Res.SpriteGet("TRoot", "btn_no", false), null, null, true);
+            ele2.OnRelease += new Action<GameObject>(this.OnCloseRelease);
+        }
+
+        /// <summary>
+        /// SceneIndex is stored before the range check, so an out-of-range index (valid is 2 to 5)
+        /// is still the one used by a later unlock press.
+        /// </summary>
+        public void Intial(int Index)
+        {
+            this.SceneIndex = Index;
+            if ((this.SceneIndex < 2) || (this.SceneIndex > 5))
+            {
+                return;
+            }
+            string str = string.Empty;
+            // The leading spaces position the two text pieces within the left-pivoted label.
+            str = str + "    " + Res.WordsGet("words_2", "UnlockTips_1", false);
+            str = str + "       " + Res.WordsGet("words_2", "UnlockTips_2", false);
+            str = str + "\n" + Res.WordsGet("words_2", "UnlockTips_3", false);
+            str = str + "\n" + Res.WordsGet("words_2", "UnlockTips_4", false);
+            this.contentLabel.text = str;
+        }
+
+        public override void Show(bool autoClose = true)
+        {
+            base.Show(autoClose);
+        }
+
+        private void OnUnlockRelease(GameObject go)
+        {
+            // The dialog closes before the purchase starts, so it is already hidden when the store
+            // UI or the callback appears.
+            base.Close();
+            // This replaces any handler set earlier, so only the most recent unlock request
+            // receives the balance change.
+            StoreEventHandler.Current.OnGoodBalanceChangedAction = this.UnlockAction;
+            // The checkout id is read with SceneIndex directly, so the table must have entries at
+            // indexes 2 to 5.
+            StoreInventory.BuyItem(ClassicGameConfig.IAPCheckOutID[this.SceneIndex]);
+        }
+
+        private void OnCloseRelease(GameObject go)
+        {
+            base.Close();
+        }
+
+        protected override void Update()
+        {
+            base.Update();
+        }
+    }
+
+    /// <summary>
+    /// Dims the screen behind the web view and closes it when the web view closes or the Escape key
+    /// is pressed.
+    /// </summary>
+    public class WebViewPop : Pop
+    {
+        private static WebViewPop _instance;
+
+        public static WebViewPop Instance
+        {
+            get
+            {
+                if (_instance != null)
+                {
+                    return _instance;
+                }
+                _instance = UIRoot.list[0].gameObject.AddGo("WebViewPop", "POP").AddComponent<WebViewPop>();
+                _instance.Initialize();
+                return _instance;
+            }
+        }
+
+        public override void Initialize()
+        {
+            base.Initialize();
+            Intial();
+        }
+
+        public void Intial()
+        {
+
+            // The 0.7 alpha mask is drawn at depth 2. Unlike the other pop-ups, it has no click
+            // trigger.
+            UI2DSprite sprite = base.gameObject.AddUISprite("bgMask", "TRoot", "white10_10", 2, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            sprite.color = new Color(0f, 0f, 0f, 0.7f);
+        }
+
+        /// <summary>
+        /// autoClose defaults to false here, unlike the other pop-ups.
+        /// </summary>
+        public override void Show(bool autoClose = false)
+        {
+            base.Show(autoClose);
+            // Setting CloseAction lets the web view manager close this pop-up when the page is
+            // dismissed from its side.
+            UnityWebViewManager.CloseAction = new Action(OnClose);
+            UnityWebViewManager.Instance.Show();
+        }
+
+        public override void Close()
+        {
+            base.Close();
+        }
+
+        private void OnCloseRelease(GameObject go)
+        {
+            base.Close();
+            UnityWebViewManager.Instance.Close();
+        }
+
+        private void OnClose()
+        {
+            base.Close();
+        }
+
+        /// <summary>
+        /// Replaces the base Update without calling it. On Android, Escape corresponds to the back
+        /// button.
+        /// </summary>
+        protected override void Update()
+        {
+            if (Input.GetKeyDown(KeyCode.Escape))
+            {
+                // Closes both the pop-up and the web view.
+                OnCloseRelease(null);
+            }
+        }
+
+    }
+
+}
