@@ -15,6 +15,7 @@ public class AeTracker : MonoBehaviour
 	private const string UserInfoPath = "UserInfo";
 	private const string PayPath = "Pay";
 	private const string CoinItemPath = "CoinItem";
+	private const string ClickUnlockPath = "ClickUnlock";
 
 	private const string PayReissuePath = "PayReissue";
 
@@ -257,6 +258,22 @@ public class AeTracker : MonoBehaviour
 
 		string querystring = TrackingParameter.Build(parameters);
 		string url = string.Format("{0}/{1}?{2}", ApiRoot, CoinItemPath, querystring);
+
+		_trackingCmdList.Add(url);
+	}
+
+	public static void TrackClickUnlock(string item, string iapId)
+	{
+		List<TrackingParameter> parameters = new List<TrackingParameter>();
+		parameters.Add(new TrackingParameter("Item", item));
+		parameters.Add(new TrackingParameter("IapId", iapId));
+		parameters.Add(new TrackingParameter("AccountType", (Social.Profile != null && Social.Profile.Provider != null) ? Social.Profile.Provider.ToString() : "guest"));
+		parameters.Add(new TrackingParameter("Country", EnvironmentInfo.TwoLetterISORegionName));
+		parameters.Add(new TrackingParameter("Lang", EnvironmentInfo.LanguageName));
+		parameters.Add(new TrackingParameter("Version", _version));
+
+		string querystring = TrackingParameter.Build(parameters);
+		string url = string.Format("{0}/{1}?{2}", ApiRoot, ClickUnlockPath, querystring);
 
 		_trackingCmdList.Add(url);
 	}

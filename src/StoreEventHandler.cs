@@ -242,7 +242,7 @@ public class StoreEventHandler
             PlayerData.Instance.HandledOrderList.Add(orderId);
             GameRoot.Instance.DataSave("PlayerData");
             AeTracker.PayCurrency("OfficialStore", orderId,
-                purchaseMarket.MarketItem.ProductId, GameRoot.StoreData.COIN_CURRENCY.Name, pack.CurrencyAmount, PlayerData.Instance.Coins);
+                purchaseMarket.MarketItem.ProductId, StoreData.COIN_CURRENCY.Name, pack.CurrencyAmount, PlayerData.Instance.Coins);
             StorePop.Instance.OnCurrencyBalanceChanged();
         }
         else

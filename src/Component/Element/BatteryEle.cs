@@ -215,7 +215,7 @@ namespace Assets.Scripts.Component.Element
                 // action so the balance shown updates after topping up there.
                 if (PlayerData.Instance.Coins < CurPrice)
                 {
-                    TipsPop.Instance.Show();
+                    TipsPop.Instance.Show(false);
                     if(RoleBatteryPop.Instance!=null  && RoleBatteryPop.Instance.CoinRefreshAction!=null)
                     {
                         TipsPop.Instance.CoinRefreshAction = RoleBatteryPop.Instance.CoinRefreshAction;

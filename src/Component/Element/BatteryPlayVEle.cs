@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts.Util;
 
 namespace Assets.Scripts.Component.Element
 {

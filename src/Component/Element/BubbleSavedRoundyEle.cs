@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Assets.Scripts.Util;
 using System;
 using Assets.Scripts.Data;
-using Assets.Scripts.UI.Screen;
 
 namespace Assets.Scripts.Component.Element {
     /// <summary>

@@ -165,7 +165,7 @@ namespace Assets.Scripts.Component.Element
 				AudioSource.PlayClipAtPoint(Res.AudioClips["button_click"], transform.position);
 			}
 			
-			ChosePropertyPage.Instance.Show();
+			ChosePropertyPage.Instance.Show(true);
 			ChosePropertyPage.Instance.Intial(CurSceneData.SceneName, CurSceneData.SceneSerial, CurSceneLevelData.LevelSerial);
 
 		}

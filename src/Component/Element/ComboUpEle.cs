@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.Scripts.Util;
 using Assets.Scripts.Data;
-using UnityEngine.SocialPlatforms;
 using DG.Tweening;
 
 namespace Assets.Scripts.Component.Element

@@ -212,7 +212,7 @@ namespace Assets.Scripts.Component.Element
 		public void ToChooseLevel()
 		{
 			ClassicGameData.Instance.SceneSerialLastSelected = this.SelectSerial;
-			ChooseClassicLevelPage.Instance.Show();
+			ChooseClassicLevelPage.Instance.Show(true);
 			ChooseClassicLevelPage.Instance.Intial(SelectSerial);
 		}
 

@@ -1,6 +1,3 @@
-using Assets.Scripts.Component.Base;
-using Assets.Scripts.Logic;
-using Assets.Scripts.Logic.Define;
 using Assets.Scripts.Util;
 using Soomla;
 using Soomla.Store;

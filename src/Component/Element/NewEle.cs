@@ -1,8 +1,4 @@
-using Assets.Scripts.Component.Base;
 using Assets.Scripts.Component.Effect;
-using Assets.Scripts.Logic;
-using Assets.Scripts.Logic.Scenes.HomeScenes.ViewController;
-using Assets.Scripts.Logic.Scenes.PlayScenes.ViewController;
 using Assets.Scripts.Util;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
-using Assets.Scripts.Component.Base;
 using Assets.Scripts.Util;
 using System;
 using UnityEngine;
 using Assets.Scripts.Component.Effect;
 using Random = UnityEngine.Random;
-using Assets.Scripts.Logic.Scenes.PlayScenes.ViewController;
 
 namespace Assets.Scripts.Component.Element
 {

@@ -1,7 +1,3 @@
-using Assets.Scripts.Component.Base;
-using Assets.Scripts.Logic;
-using Assets.Scripts.Logic.Scenes.HomeScenes.ViewController;
-using Assets.Scripts.Logic.Scenes.PlayScenes.ViewController;
 using Assets.Scripts.Util;
 using System;
 using UnityEngine;

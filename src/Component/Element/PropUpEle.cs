@@ -3,7 +3,6 @@ using System.Linq;
 using System;
 using Assets.Scripts.Data;
 using Assets.Scripts.Util;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Component.Popup;
 using Assets.Scripts.Component.Page;
 
@@ -240,9 +239,9 @@ public class PropUpEle : MonoBehaviour
 
 	public void UnLock()
 	{
-		// Strictly greater: having exactly the slot price is not enough to unlock. Index is
+		// Greater or equal, as the dialog checks: having exactly the slot price unlocks. Index is
 		// 1-based here, so Index 0 would read outside the price table.
-		if (ChosePropertyPage.Instance.nowCoin > GameConfig.PropSlotPrice [Index-1])
+		if (ChosePropertyPage.Instance.nowCoin >= GameConfig.PropSlotPrice [Index-1])
 		{
 			// Each scene kind keeps its unlocked slots in a different list and saves under a
 			// different key. The Contains check keeps a repeated unlock from charging coins twice.

@@ -206,7 +206,7 @@ public class RoleEle : MonoBehaviour {
             // so the balance shown can update.
             if(PlayerData.Instance.Coins < CurPrice)
             {
-                TipsPop.Instance.Show();
+                TipsPop.Instance.Show(false);
                 if (RoleBatteryPop.Instance != null && RoleBatteryPop.Instance.CoinRefreshAction != null)
                 {
                     TipsPop.Instance.CoinRefreshAction = RoleBatteryPop.Instance.CoinRefreshAction;

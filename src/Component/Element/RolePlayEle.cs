@@ -1,4 +1,3 @@
-using print4UnityDebug;
 using UnityEngine;
 using Spine;
 using Assets.Scripts.Data;

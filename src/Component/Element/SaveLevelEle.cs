@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
-using print4UnityDebug;
 using UnityEngine;
 
 using Assets.Scripts.Util;

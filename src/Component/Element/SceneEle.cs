@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Component.Popup;
-using Com.Game.Module;
 
 namespace Assets.Scripts.Component.Element
 {
@@ -101,13 +100,13 @@ namespace Assets.Scripts.Component.Element
             btnSelectEle = containerSprite.gameObject.AddGo("btnSelectEle", GameProc.Text_Empty).AddComponent<ButtonEle>();
             // The select and unlock buttons share one position; UnlockRefresh shows only one of
             // them at a time.
-            btnSelectEle.Initialize(ButtonEle.TriggerType.Once, new Vector2(191, 0), Res.SpriteGet("settingscreen", "btn_chose", false), null, null, true);
+            btnSelectEle.Initialize(2, new Vector2(191, 0), Res.SpriteGet("settingscreen", "btn_chose", false), null, null, true);
             btnSelectEle.OnPress += OnBtnSelectPress;
             btnSelectEle.OnDragOut += OnBtnSelectDragOut;
             btnSelectEle.OnRelease += OnBtnSelectRelease;
 
             btnUnlockEle = containerSprite.gameObject.AddGo("btnUnlockEle", GameProc.Text_Empty).AddComponent<ButtonEle>();
-            btnUnlockEle.Initialize(ButtonEle.TriggerType.Once, new Vector2(191, 0), Res.SpriteGet("BatteryAndRole", "unlock_btn", false), null, null, true);
+            btnUnlockEle.Initialize(2, new Vector2(191, 0), Res.SpriteGet("BatteryAndRole", "unlock_btn", false), null, null, true);
             btnUnlockEle.OnPress += OnBtnUnlockPress;
             btnUnlockEle.OnDragOut += OnBtnUnlockDragOut;
             btnUnlockEle.OnRelease += OnBtnUnlockRelease;

@@ -51,7 +51,7 @@ namespace Assets.Scripts.Component.Element
             sprite = Res.SpriteGet("PlayScreen", "btn_shoot", true);
 
             buttonEle = gameObject.AddGo("Shoot", GameProc.Text_Empty).AddComponent<ButtonEle>();
-            buttonEle.Initialize(ButtonEle.TriggerType.Once, new Vector2(0, 0), sprite, null, null, false);
+            buttonEle.Initialize(2, new Vector2(0, 0), sprite, null, null, false);
             buttonEle.OnPress += OnButtonPress;
             buttonEle.OnDragOut += OnButtonDragOut;
             buttonEle.OnRelease += OnButtonRelease;

@@ -187,7 +187,7 @@ namespace Assets.Scripts.Component.Page
             sceneType = (SceneType)Enum.Parse(typeof(SceneType), RoleBatteryData.Instance.SceneSelected.Name);
             roleType = (RoleType)Enum.Parse(typeof(RoleType), RoleBatteryData.Instance.RoleSelected.Name);
             batteryType = (BatteryType)Enum.Parse(typeof(BatteryType), RoleBatteryData.Instance.BatterySelected.Name);
-            if (sceneType == SceneType.scene_1)
+            if (sceneType == SceneType.Default)
             {
                 bgnext.sprite2D = Res.SpriteGet("Background", "Scene_2_1");
                 bg.sprite2D = Res.SpriteGet("Background", "Scene_1_1");
@@ -273,7 +273,7 @@ namespace Assets.Scripts.Component.Page
         {
             if (bgScore >= 50000)
             {
-                if (sceneType != SceneType.scene_1)
+                if (sceneType != SceneType.Default)
                 {
                     //设置背景为当前选择背景
                     bgScore = 0;

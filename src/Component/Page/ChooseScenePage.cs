@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using DG.Tweening;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Channel;
-using Assets.Scripts.Manager.Data;
 using Assets.Scripts;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Component.Effect;
 using Assets.Scripts.Util;
 

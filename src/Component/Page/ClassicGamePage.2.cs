@@ -1,9 +1,7 @@
 using System;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
-using Assets.Scripts.Singleton;
 using Assets.Scripts.Util;
-using Assets.Scripts.Util.AudioHelper;
 using DG.Tweening;
 using UnityEngine;
 

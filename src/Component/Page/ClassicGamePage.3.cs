@@ -1,6 +1,5 @@
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
-using Assets.Scripts.Facade;
 using Assets.Scripts.Util;
 using System;
 using System.Collections.Generic;

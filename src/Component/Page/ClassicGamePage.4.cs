@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using Assets.Scripts.Component.SpriteAnimation;
 using Assets.Scripts.Util;
 using Assets.Scripts.Component.Element;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Data;
-using Assets.Scripts.Common;
 using Assets.Scripts.Component.Element;
 using Random = UnityEngine.Random;
 using Assets.Scripts.Util;

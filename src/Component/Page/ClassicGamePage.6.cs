@@ -1,14 +1,9 @@
 using Assets.Scripts.Component;
-using Assets.Scripts.Component.Control;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Component.Impl;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
-using DragonBones;
 using DG.Tweening;
-using Assets.Scripts.Common_Interface;
 using UnityEngine;
-using Assets.Scripts.Utils;
 
 namespace Assets.Scripts.Component.Page
 { 

@@ -6,7 +6,6 @@ using Assets.Scripts.Data;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Component.Popup;
 using Soomla.Store;
-using Assets.Scripts.Script.Store;
 
 namespace Assets.Scripts.Component.Page
 {

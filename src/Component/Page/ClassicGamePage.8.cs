@@ -640,7 +640,7 @@ namespace Assets.Scripts.Component.Page
                                         totalFallCount = fallKindNeighbors.Count;
                                     }
 
-                                    BrethEffects(6);
+                                    BrethEffects(6, 0.05f);
 
                                     // The shot ends here. Clearing fire and setAngle lets the next
                                     // frame launch a new shot, and a new nextKind is rolled.
@@ -831,7 +831,7 @@ namespace Assets.Scripts.Component.Page
                                             totalFallCount = fallKindNeighbors.Count;
                                         }
 
-                                        BrethEffects(6);
+                                        BrethEffects(6, 0.05f);
 
                                         fire = false;
                                         setAngle = false;
@@ -1390,7 +1390,7 @@ namespace Assets.Scripts.Component.Page
                                                 totalFallCount = fallKindNeighbors.Count;
                                             }
 
-                                            BrethEffects(6);
+                                            BrethEffects(6, 0.05f);
 
                                             fire = false;
                                             setAngle = false;
@@ -1611,7 +1611,7 @@ namespace Assets.Scripts.Component.Page
                                                         totalFallCount = fallKindNeighbors.Count;
                                                     }
 
-                                                    BrethEffects(6);
+                                                    BrethEffects(6, 0.05f);
 
                                                     nextKind = GetBubbleKind();
                                                 }
@@ -1942,13 +1942,13 @@ namespace Assets.Scripts.Component.Page
                     {
                         GameOverPuzzlePage.Instance.Intial(CurSceneData.SceneName, CurSceneData.SceneSerial,
                             CurSceneLevelData.LevelSerial, false);
-                        GameOverPuzzlePage.Instance.Show();
+                        GameOverPuzzlePage.Instance.Show(true);
                     }
                     else
                     {
                         GameOverPuzzlePage.Instance.Intial(CurSceneData.SceneName, CurSceneData.SceneSerial,
                             CurSceneLevelData.LevelSerial, true);
-                        GameOverPuzzlePage.Instance.Show();
+                        GameOverPuzzlePage.Instance.Show(true);
                     }
                 }
             }

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Component.Popup;
-using Assets.Scripts.Component.Property;
 using Assets.Scripts.Data;
-using Assets.Scripts.Data.Model;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Util;
 using DG.Tweening;
 using UnityEngine;
@@ -40,9 +37,9 @@ namespace Assets.Scripts.Component.Page
 					// That bubble is the lowest one on the board, and it is the one kept in view.
 					// The outer index is used as the first array index, the same as the other
 					// scans in this method.
-					for (int i = BaseGamePage.GRID_Y_SIZE - 1; i >= 0; i--)
+					for (int i = GRID_Y_SIZE - 1; i >= 0; i--)
 					{
-						for (int j = 0; j < BaseGamePage.GRID_X_SIZE; j++)
+						for (int j = 0; j < GRID_X_SIZE; j++)
 						{
 							// Auto-shoot bubbles that are still flying are skipped, so a moving
 							// bubble does not set the scroll target.
@@ -625,10 +622,10 @@ namespace Assets.Scripts.Component.Page
 											// on screen, so only the rows in view are cleared. The
 											// inner break exits partway through a row, and bubbles
 											// earlier in that row may already have been cleared.
-											for (int row = BaseGamePage.GRID_Y_SIZE - 1; row >= 0; row--)
+											for (int row = GRID_Y_SIZE - 1; row >= 0; row--)
 											{
 												bool inView = true;
-												for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+												for (int col = 0; col < GRID_X_SIZE; col++)
 												{
 													if (this.ExsitBubble[row][col] != null)
 													{
@@ -661,7 +658,7 @@ namespace Assets.Scripts.Component.Page
 											// newGridX is used as the row index here, matching
 											// ExsitBubble[row][col].
 											int row = targetBubble.GetComponent<BubbleEle>().newGridX;
-											for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+											for (int col = 0; col < GRID_X_SIZE; col++)
 											{
 												if (this.ExsitBubble[row][col] != null)
 												{
@@ -774,9 +771,9 @@ namespace Assets.Scripts.Component.Page
 							// read this snapshot, not the live grid.
 							if (this.CheckList.Count == 0)
 							{
-								for (int row = BaseGamePage.GRID_Y_SIZE - 1; row >= 0; row--)
+								for (int row = GRID_Y_SIZE - 1; row >= 0; row--)
 								{
-									for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+									for (int col = 0; col < GRID_X_SIZE; col++)
 									{
 										if (this.ExsitBubble[row][col] != null)
 										{
@@ -827,7 +824,7 @@ namespace Assets.Scripts.Component.Page
 											AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
 										}
 										int row = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-										for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+										for (int col = 0; col < GRID_X_SIZE; col++)
 										{
 											if (this.ExsitBubble[row][col] != null)
 											{
@@ -895,7 +892,7 @@ namespace Assets.Scripts.Component.Page
 										AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
 									}
 									int row = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-									for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+									for (int col = 0; col < GRID_X_SIZE; col++)
 									{
 										if (this.ExsitBubble[row][col] != null)
 										{
@@ -1071,10 +1068,10 @@ namespace Assets.Scripts.Component.Page
 												this.ExsitBubble[this.newBubble.GetComponent<BubbleEle>().gridX][this.newBubble.GetComponent<BubbleEle>().gridY].gameObject.SetActive(false);
 												UnityEngine.Object.Destroy(this.ExsitBubble[this.newBubble.GetComponent<BubbleEle>().gridX][this.newBubble.GetComponent<BubbleEle>().gridY]);
 												this.ExsitBubble[this.newBubble.GetComponent<BubbleEle>().gridX][this.newBubble.GetComponent<BubbleEle>().gridY] = null;
-												for (int row = BaseGamePage.GRID_Y_SIZE - 1; row >= 0; row--)
+												for (int row = GRID_Y_SIZE - 1; row >= 0; row--)
 												{
 													bool inView = true;
-													for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+													for (int col = 0; col < GRID_X_SIZE; col++)
 													{
 														if (this.ExsitBubble[row][col] != null)
 														{
@@ -1295,7 +1292,7 @@ namespace Assets.Scripts.Component.Page
 												AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
 											}
 											int row = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-											for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+											for (int col = 0; col < GRID_X_SIZE; col++)
 											{
 												if (this.ExsitBubble[row][col] != null)
 												{
@@ -1334,10 +1331,10 @@ namespace Assets.Scripts.Component.Page
 											{
 												AudioSource.PlayClipAtPoint(Res.AudioClips["remove_same_bubble"], this.gameContainer.transform.position);
 											}
-											for (int row = BaseGamePage.GRID_Y_SIZE - 1; row >= 0; row--)
+											for (int row = GRID_Y_SIZE - 1; row >= 0; row--)
 											{
 												bool inView = true;
-												for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+												for (int col = 0; col < GRID_X_SIZE; col++)
 												{
 													if (this.ExsitBubble[row][col] != null)
 													{
@@ -1544,7 +1541,7 @@ namespace Assets.Scripts.Component.Page
 													AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
 												}
 												int row = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-												for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+												for (int col = 0; col < GRID_X_SIZE; col++)
 												{
 													if (this.ExsitBubble[row][col] != null)
 													{
@@ -1586,7 +1583,7 @@ namespace Assets.Scripts.Component.Page
 				// marked above start their effect on the same frame.
 				this.RemoveDisBubble();
 				this.moneyEle.tarNumber = PlayerData.Instance.Coins;
-				this.scoreEle.tarNumber = (double)this.CurSceneLevelData.Score;
+				this.scoreEle.tarNumber = this.CurSceneLevelData.Score;
 				// The keys are copied into a list first, because entries are removed from the
 				// dictionary inside the loop.
 				this.autoShootPlaySoundList = this.autoShootPlaySoundDictionary.Keys.ToList<GameObject>();
@@ -1656,7 +1653,7 @@ namespace Assets.Scripts.Component.Page
 						if (this.roleType == RoleType.Reindeer && this.RemoveList.Count == 0 && this.FallList.Count == 0 && !this.isFireForbiddenByRole)
 						{
 							int topRowCount = 0;
-							for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+							for (int col = 0; col < GRID_X_SIZE; col++)
 							{
 								if (this.ExsitBubble[0][col] != null)
 								{
@@ -1687,9 +1684,9 @@ namespace Assets.Scripts.Component.Page
 					this.setGameOverEffect = false;
 					this.fireIronball = false;
 					this.getFallScore = false;
-					for (int row = BaseGamePage.GRID_Y_SIZE - 1; row >= 0; row--)
+					for (int row = GRID_Y_SIZE - 1; row >= 0; row--)
 					{
-						for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+						for (int col = 0; col < GRID_X_SIZE; col++)
 						{
 							if (this.ExsitBubble[row][col] != null)
 							{
@@ -1904,8 +1901,8 @@ namespace Assets.Scripts.Component.Page
 			if (SaveGameConfig.gameState == GameState.WillOver && !SaveGameConfig.popupSaveTip)
 			{
 				SaveGameConfig.popupSaveTip = true;
-				// isFirstSavemeFree is static, so it is shared across instances of this page.
-				TipsSaveSaveMePop.Instance.Intial(ClassicSaveGamePage.isFirstSavemeFree);
+				// isFirstSavemeFree is an instance field, so each instance of this page keeps its own.
+				TipsSaveSaveMePop.Instance.Intial(isFirstSavemeFree);
 				TipsSaveSaveMePop.Instance.CoinRefreshAction = new Action(this.CoinRefresh);
 				TipsSaveSaveMePop.Instance.SaveAction = new Action(this.SaveMe);
 				TipsSaveSaveMePop.Instance.UnSaveAction = new Action(this.UnSaveMe);
@@ -1919,9 +1916,9 @@ namespace Assets.Scripts.Component.Page
 				if (this.setGameOverEffect)
 				{
 					this.setGameOverEffect = false;
-					for (int row = BaseGamePage.GRID_Y_SIZE - 1; row >= 0; row--)
+					for (int row = GRID_Y_SIZE - 1; row >= 0; row--)
 					{
-						for (int col = 0; col < BaseGamePage.GRID_X_SIZE; col++)
+						for (int col = 0; col < GRID_X_SIZE; col++)
 						{
 							if (this.ExsitBubble[row][col] != null)
 							{

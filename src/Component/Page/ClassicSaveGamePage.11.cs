@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.Model.Managers;
 using DG.Tweening;
-using Assets.Scripts.Model.Stats;
 using Object = UnityEngine.Object;
 
 namespace Assets.Scripts.Component.Page

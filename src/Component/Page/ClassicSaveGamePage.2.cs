@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Assets.Scripts.Data;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Util;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Component.Popup;
 namespace Assets.Scripts.Component.Page
 {
-	public class ClassicSaveGamePage : BaseGamePage
+	public partial class ClassicSaveGamePage : BaseGamePage
 	{
 		public override void IntialGame ()
 		{
@@ -27,7 +25,7 @@ namespace Assets.Scripts.Component.Page
             {
                 shootBtnGo.gameObject.SetActive(true);
             };
-			if (sceneType == RoleType.ClassicSaveGame0)
+			if ((int)sceneType == 0)
 			{
 				int savemeIndex = 1;
 				// Backdrops cycle every 40 levels in blocks of 10. For example, level 57 gives

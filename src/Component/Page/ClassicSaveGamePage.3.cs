@@ -6,7 +6,6 @@ using DG.Tweening;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace Assets.Scripts.Component.Page
 {

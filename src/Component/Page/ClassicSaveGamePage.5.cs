@@ -3,8 +3,6 @@ using UnityEngine;
 using Assets.Scripts.Util;
 using Assets.Scripts.Component.Element;
 using DG.Tweening;
-using Assets.Scripts.Model;
-using Assets.Scripts.Dao;
 
 namespace Assets.Scripts.Component.Page {
 	public partial class ClassicSaveGamePage : BaseGamePage {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Assets.Scripts.Component.Component;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
 using Assets.Scripts.Util;

@@ -1,12 +1,8 @@
 using UnityEngine;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Manager;
 using Assets.Scripts.Component;
 using Assets.Scripts.Data;
 using DG.Tweening;
-using Assets.Scripts.Utils;
-using Assets.Scripts.Utils.Data;
-using Assets.Scripts.Component.Group;
 
 namespace Assets.Scripts.Component.Page
 {

@@ -3,15 +3,8 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Component.Element;
 using Object = UnityEngine.Object;
-using Assets.Scripts.Event;
 using DG.Tweening;
-using Assets.Scripts.Config;
-using Assets.Scripts.Platform;
 using Assets.Scripts.Data;
-using Assets.Scripts.Serializable;
-using Assets.Scripts.Common;
-using Assets.Scripts.Component.Global;
-using SimpleJSON;
 
 namespace Assets.Scripts.Component.Page
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using Assets.Scripts.Util;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Interface.Base;
-using Assets.Scripts.Component.AttachmentScript;
-using Assets.Scripts.Interface.CallBack;
 
 namespace Assets.Scripts.Component.Page
 {

@@ -1,9 +1,7 @@
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
-using Assets.Scripts.Tools;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 namespace Assets.Scripts.Component.Page
 {
     public partial class EndlessGamePage : BaseGamePage

@@ -3,7 +3,6 @@ using Assets.Scripts.Data;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Util;
 using Assets.Scripts.Component.Popup;
-using Assets.Scripts.Sound;
 using DG.Tweening;
 
 namespace Assets.Scripts.Component.Page

@@ -1,6 +1,5 @@
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
-using Assets.Scripts.Define;
 using Assets.Scripts.Util;
 using DG.Tweening;
 using System;
@@ -12,7 +11,7 @@ namespace Assets.Scripts.Component.Page
     public partial class EndlessGamePage : BaseGamePage
     {
         /// <summary>
-        /// Runs once per frame as a small state machine on EndlessGameConfig.gameState. NULL starts
+        /// Runs once per frame as a small state machine on EndlessGameConfig.gameState. Start starts
         /// the round, Playing scrolls the board and resolves shots, and GameOver drops the
         /// remaining bubbles and then opens the end page. The three checks are separate ifs, not
         /// else-ifs, so a state change made inside one block is acted on by a later block in the
@@ -21,7 +20,7 @@ namespace Assets.Scripts.Component.Page
         protected override void GameUpdate()
         {
             base.GameUpdate();
-            if (EndlessGameConfig.gameState == GameState.NULL)
+            if (EndlessGameConfig.gameState == GameState.Start)
             {
                 this.ReadyGoPlay();
             }

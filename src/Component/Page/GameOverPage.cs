@@ -176,7 +176,7 @@ namespace Assets.Scripts.Component.Page
 			// before this run's reward.
 			coinLabel.text = PlayerData.Instance.Coins.ToString ();
 
-			scoreNumberEle.SetNumber (PlayerData.Instance.Score, false);
+			scoreNumberEle.SetNumber (PlayerData.Instance.Score);
 			highscoreLabel.text = PlayerData.Instance.HighScore.ToString ();
 
 			nameLabel.text = PlayerData.Instance.Name;
@@ -255,7 +255,7 @@ namespace Assets.Scripts.Component.Page
                 // The second tween's delay is set to begin exactly when the first one ends.
                 newRecordGo.transform.DOScale(1.2f, 0.6f).SetDelay(0.2f);
                 newRecordGo.transform.DOScale(1f, 0.1f).SetDelay(0.8f);
-				IList<Sprite> spirtes = new List<Sprite>();
+				List<Sprite> spirtes = new List<Sprite>();
 				spirtes.Add(Res.SpriteGet("TRoot", "time_star"));
 				var tarParticleEleContainer = gameObject.AddGo("ParticleEleContainer").AddComponent<ParticleEleContainer>();
 				// The stars are placed at the badge's world position, so they burst from the
@@ -323,7 +323,7 @@ namespace Assets.Scripts.Component.Page
 
         void OnReplayRelease(GameObject go)
         {
-            ChosePropertyPage.Instance.Intial(PlayingData.SceneName);
+            ChosePropertyPage.Instance.Intial(PlayingData.SceneName, -1, -1);
             ChosePropertyPage.Instance.Show(true);
         }
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Util;
-using Assets.Scripts.Persist;
-using Assets.Scripts.Controller;
 using DG.Tweening;
 
 namespace Assets.Scripts.Component.Page

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using DG.Tweening;
 using Assets.Scripts.Util;
+using Assets.Scripts.Data;
 using Assets.Scripts.Component.Element;
 
 namespace Assets.Scripts.Component.Page

@@ -261,7 +261,7 @@ namespace Assets.Scripts.Component.Popup
             // The pause popup closes first, then the property page is opened for the same scene
             // and level.
             Close();
-            ChosePropertyPage.Instance.Show();
+            ChosePropertyPage.Instance.Show(true);
             ChosePropertyPage.Instance.Intial(CurSceneName, CurSceneSerial, CurLevelSerial);
         }
 
@@ -281,16 +281,16 @@ namespace Assets.Scripts.Component.Popup
             // name only closes the popup.
             if (CurSceneName == PlayingData.SceneName)
             {
-                HomePage.Instance.Show();
+                HomePage.Instance.Show(true);
             }
             else if (CurSceneName == ClassicGameConfig.SceneName[0] || CurSceneName == ClassicGameConfig.SceneName[1] || CurSceneName == ClassicGameConfig.SceneName[2] || CurSceneName == ClassicGameConfig.SceneName[3] || CurSceneName == ClassicGameConfig.SceneName[4])
             {
-                ChooseClassicLevelPage.Instance.Show();
+                ChooseClassicLevelPage.Instance.Show(true);
                 ChooseClassicLevelPage.Instance.Intial(CurSceneSerial);
             }
             else if (CurSceneName == SaveGameConfig.SceneName)
             {
-                ChooseSaveLevelPage.Instance.Show();
+                ChooseSaveLevelPage.Instance.Show(true);
             }
             Close();
         }

@@ -1,0 +1,6 @@
+// Small replacement of NGUI: UIFont, a bitmap font reference (holds nothing).
+using UnityEngine;
+
+public class UIFont : MonoBehaviour
+{
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs the player in its own process, with a fresh data folder unless one is given, feeding it a script of typed
+    /// commands, and gives back what it printed. The game keeps its state in static singletons, hence a process a run.
+    /// </summary>
+    public static class Play
+    {
+        public static string NewData()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "bubble-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        public static string Run(string script, string data = null, IDictionary<string, string> env = null)
+        {
+            var psi = new ProcessStartInfo("dotnet")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+            };
+            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+            psi.ArgumentList.Add("--data");
+            psi.ArgumentList.Add(data ?? NewData());
+            psi.ArgumentList.Add("--seed");
+            psi.ArgumentList.Add("1");
+            psi.Environment.Remove("http_proxy");
+            if (env != null) foreach (var kv in env) psi.Environment[kv.Key] = kv.Value;
+            using var p = Process.Start(psi);
+            var err = p.StandardError.ReadToEndAsync();
+            var output = p.StandardOutput.ReadToEndAsync();
+            p.StandardInput.Write(script.Replace("\r", ""));
+            p.StandardInput.Close();
+            if (!p.WaitForExit(180000)) { p.Kill(); throw new TimeoutException(output.Result); }
+            return output.Result;
+        }
+
+        /// <summary>The blocks printed by each `screen`, in order.</summary>
+        public static List<string> Screens(string output)
+        {
+            var list = new List<string>();
+            int i = 0;
+            while ((i = output.IndexOf("page ", i, StringComparison.Ordinal)) >= 0)
+            {
+                int end = output.IndexOf("\nend", i, StringComparison.Ordinal);
+                if (end < 0) break;
+                list.Add(output.Substring(i, end - i));
+                i = end;
+            }
+            return list;
+        }
+
+        public static string Last(string output) => Screens(output).Last();
+    }
+}
