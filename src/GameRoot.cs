@@ -53,6 +53,8 @@ namespace Assets.Scripts
             AeTracker.Login();
             AeTracker.RefreshPayReissue();
 
+            // The energy popup is built here for Update to drive; it stays hidden until shown.
+            TipsPhysicalValuePop.Instance.gameObject.SetActive(false);
             HomePage.Instance.Show(true);
         }
 

@@ -33,7 +33,8 @@ namespace Tests
             psi.ArgumentList.Add(data ?? NewData());
             psi.ArgumentList.Add("--seed");
             psi.ArgumentList.Add("1");
-            psi.Environment.Remove("http_proxy");
+            // Tracking goes to a closed local port unless a test points it at its stats server stand-in.
+            psi.Environment["http_proxy"] = "http://127.0.0.1:9";
             if (env != null) foreach (var kv in env) psi.Environment[kv.Key] = kv.Value;
             using var p = Process.Start(psi);
             var err = p.StandardError.ReadToEndAsync();

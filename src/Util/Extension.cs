@@ -143,26 +143,28 @@ namespace Assets.Scripts.Util
 
         #region Scroll view, collider and triggers
         /// <summary>
-        /// Adds a child "ScrollView" holding a soft-clipped panel of the given size, centred on the
-        /// child, and a vertical UIScrollView; returns the panel, where the list items go.
+        /// Makes the object a scroll view: a soft-clipped panel of the given size, centred on it,
+        /// and a vertical UIScrollView (callers read it from the object or from the panel);
+        /// returns the panel, where the list items go.
         /// </summary>
         public static UIPanel AddScrollView(this GameObject go, Vector2 size, int depth)
         {
-            GameObject viewGo = go.AddGo("ScrollView");
-            UIPanel panel = viewGo.AddComponent<UIPanel>();
+            UIPanel panel = go.AddComponent<UIPanel>();
             panel.depth = depth;
             panel.clipping = UIDrawCall.Clipping.SoftClip;
             panel.baseClipRegion = new Vector4(0, 0, size.x, size.y);
-            viewGo.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
+            go.AddComponent<UIScrollView>().movement = UIScrollView.Movement.Vertical;
             return panel;
         }
 
         /// <summary>
-        /// NGUI gives the widget a box collider so it can be touched; here touches are tested
-        /// against the widget rectangle itself, so nothing needs adding.
+        /// NGUI gives the widget a box collider so it can be touched; touches here are tested against
+        /// the widget rectangle itself, but callers size the collider, so a BoxCollider2D is added.
         /// </summary>
         public static T AddCollider<T>(this T widget) where T : UnityEngine.Component
         {
+            if (widget.gameObject.GetComponent<BoxCollider2D>() == null)
+                widget.gameObject.AddComponent<BoxCollider2D>();
             return widget;
         }
 
@@ -191,7 +193,7 @@ namespace Assets.Scripts.Util
 
         private static UIEventTrigger Trigger(UnityEngine.Component widget)
         {
-            UIEventTrigger trigger = widget.gameObject.GetComponent<UIEventTrigger>();
+            UIEventTrigger trigger = widget.AddCollider().gameObject.GetComponent<UIEventTrigger>();
             return trigger != null ? trigger : widget.gameObject.AddComponent<UIEventTrigger>();
         }
 

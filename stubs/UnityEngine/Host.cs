@@ -30,6 +30,8 @@ namespace UnityEngine
 			Application.persistentDataPath = dataFolder;
 			PlayerPrefs.Load(Path.Combine(dataFolder, "PlayerPrefs.txt"));
 			Random.InitState(seed);
+			// A new start is a new scene: objects of an earlier one (in the same process) count as destroyed.
+			foreach (var g in objects) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear();
 			FrameCount = 0; QuitRequested = false;
 			Input.Reset();
@@ -40,8 +42,9 @@ namespace UnityEngine
 			Input.BeginFrame();
 			var list = behaviours.ToArray();
 			foreach (var b in list) if (Live(b) && !b.started) { b.started = true; Call(b, "Start"); }
-			foreach (var b in list) if (Live(b) && b.started) Call(b, "Update");
-			foreach (var b in list) if (Live(b) && b.started) Call(b, "LateUpdate");
+			// As in Unity, a behaviour enabled or activated during a pass is called from the next pass on.
+			foreach (var b in list.Where(x => Live(x) && x.started).ToArray()) if (Live(b)) Call(b, "Update");
+			foreach (var b in list.Where(x => Live(x) && x.started).ToArray()) if (Live(b)) Call(b, "LateUpdate");
 			FrameCount++;
 			float now = Time.time + 1e-4f;
 			var due = destroyQueue.Where(e => e.Value <= now).ToList();
@@ -216,7 +219,7 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = ".";
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string bundleIdentifier => "com.bubbleshooter.game";
+		public static string bundleIdentifier => "com.example.bubbleshooter"; // set in the player settings of a real build
 		public static void OpenURL(string url) => EngineHost.Note("openurl " + url);
 		public static void Quit() { EngineHost.QuitRequested = true; }
 	}
