@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine;
 
@@ -14,6 +16,8 @@ public static class Http
     private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
     private static readonly ConcurrentQueue<Action> Pending = new ConcurrentQueue<Action>();
     private static HttpPump _pump;
+    private static int _busy;
+    private static readonly Stopwatch Clock = Stopwatch.StartNew();
 
     /// <summary>
     /// GET url, or POST postData to it when given. onCompleted gets (null, body) on success and
@@ -22,6 +26,7 @@ public static class Http
     public static void DownloadStringAsync(string url, Action<Exception, string> onCompleted, byte[] postData = null)
     {
         EnsurePump();
+        Interlocked.Increment(ref _busy);
         Task.Run(async () =>
         {
             Exception error = null;
@@ -41,6 +46,7 @@ public static class Http
                 error = e;
             }
             Pending.Enqueue(() => onCompleted(error, content));
+            Interlocked.Decrement(ref _busy);
         });
     }
 
@@ -61,8 +67,16 @@ public static class Http
 
     private class HttpPump : MonoBehaviour
     {
+        private TimeSpan _last;
+
         private void Update()
         {
+            // The engine runs frames as fast as it can; a frame stands for 1/60 s. While a request is out, the
+            // frame lasts up to that long in real time, so a request gets the time it would get on a device.
+            TimeSpan left = TimeSpan.FromSeconds(1 / 60.0) - (Clock.Elapsed - _last);
+            if (left > TimeSpan.Zero)
+                SpinWait.SpinUntil(() => Volatile.Read(ref _busy) == 0, left);
+            _last = Clock.Elapsed;
             int count = Pending.Count;
             Action action;
             while (count-- > 0 && Pending.TryDequeue(out action))

@@ -76,8 +76,10 @@ namespace Tests
             Set(data, "PlayerData", "PhysicalValues", "2");
             Set(data, "PhysicalValueBonusData", "PhysicalValueBonusDataTime",
                 XmlConvert.ToString(DateTime.Now.AddMinutes(-65), XmlDateTimeSerializationMode.RoundtripKind));
-            var s = Play.Screens(Play.Run("tap btnPuzzle\nwait 1\ntap Scene_1\nwait 3\ntap physicalValuesAddGo\nwait 2\nscreen\n" +
+            var s = Play.Screens(Play.Run("wait 1\nscreen\ntap btnPuzzle\nwait 1\ntap Scene_1\nwait 3\ntap physicalValuesAddGo\nwait 2\nscreen\n" +
                 "tap btnBuyMore\nwait 1\nscreen\nquit\n", data));
+            Assert.False(Has(s[0], "label \"Energy\""), s[0]);              // the popup waits until asked for
+            s.RemoveAt(0);
             Assert.Contains("popups TipsPhysicalValuePop", s[0]);
             Assert.True(Has(s[0], "label \"4\" 229,"), s[0]);              // two half hours away: 2 + 2
             Assert.Matches("label \"(29:[0-5][0-9]|30:00)\"", s[0]);        // the next one in a fresh half hour

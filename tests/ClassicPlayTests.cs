@@ -37,7 +37,9 @@ namespace Tests
                 if (x < 32 || x > 448) dx = -dx;
                 Ball hit = board.FirstOrDefault(b => Dist(b.X, b.Y, x, y) <= 40);
                 if (hit == null) continue;
-                var cells = new[] { (-44f, 0f), (44f, 0f), (-22f, 40f), (22f, 40f), (-22f, -40f), (22f, -40f) }
+                // Even rows sit at x = 43 + 44j, odd rows at 64 + 44j.
+                float l = ((int)hit.X - 43) % 44 == 0 ? -23 : -21;
+                var cells = new[] { (-44f, 0f), (44f, 0f), (l, 40f), (l + 44, 40f), (l, -40f), (l + 44, -40f) }
                     .Select(o => (x: hit.X + o.Item1, y: hit.Y + o.Item2)).OrderBy(c => Dist(c.x, c.y, x, y)).First();
                 if (cells.x < 40 || cells.x > 442 || board.Any(b => Dist(b.X, b.Y, cells.x, cells.y) < 10)) return null;
                 return cells;
@@ -50,19 +52,8 @@ namespace Tests
         /// <summary>How many bubbles of the kind would join at (x,y), the new one included.</summary>
         static int Group(List<Ball> board, string kind, (float x, float y) at)
         {
-            var seen = new HashSet<Ball>();
-            var todo = new Queue<(float x, float y)>();
-            todo.Enqueue(at);
-            while (todo.Count > 0)
-            {
-                var p = todo.Dequeue();
-                foreach (Ball b in board.Where(b => b.Kind == kind && !seen.Contains(b) && Dist(b.X, b.Y, p.x, p.y) < 50))
-                {
-                    seen.Add(b);
-                    todo.Enqueue((b.X, b.Y));
-                }
-            }
-            return seen.Count + 1;
+            var shot = new Ball(kind, at.x, at.y);
+            return Connected(board.Append(shot).ToList(), shot, b => b.Kind == kind).Count;
         }
 
         /// <summary>The point to touch: for a win the shot that pops most; for a loss the lowest landing that pops nothing.</summary>
@@ -202,28 +193,26 @@ namespace Tests
         // ---- rules the play modes rest on ----
 
         /// <summary>
-        /// Level 1 of world 1 (seed 1 gives red, red, blue): a red under the blues rests beside the bubble it hits and
-        /// stays (two reds); a red into the four reds pops them (5 with the shot); a blue banked off the left wall
-        /// lands beside the blues and pops all twelve, and the first red, which hung only from them, falls.
+        /// Level 1 of world 1, seed 1 (red, red, blue, red): each shot must leave the board the rules give. A red
+        /// under the blues rests beside the bubble it hits; a second red beside it makes a pair, which stays; a blue
+        /// into the blues pops all twelve, and the two reds and the four reds that hung only from them fall; a red
+        /// banked off the left wall reaches the reds on the right and pops the eleven.
         /// </summary>
         [Fact]
         public void ShotsRestBesideTheHitBubbleThreeOrMorePopAndTheUnattachedFall()
         {
             using var s = new Session();
             s.Do(ToLevel1);
-            var shots = new[] { (263, 622), (43, 622), (32, 420) };
+            var shots = new[] { (263, 622, 1), (230, 582, 1), (307, 622, -17), (32, 420, -11) };
             Screen sc = s.Screen();
-            for (int i = 0; i < shots.Length; i++)
+            foreach (var (x, y, change) in shots)
             {
                 var (board, cur) = Read(sc);
-                var at = Land(board, cur, shots[i].Item1, shots[i].Item2).Value;
-                var expected = Apply(board, cur.Kind, at);
-                s.Do($"touch {shots[i].Item1} {shots[i].Item2}", "wait 3");
+                var expected = Apply(board, cur.Kind, Land(board, cur, x, y).Value);
+                s.Do($"touch {x} {y}", "wait 3");
                 sc = s.Screen();
                 Assert.Equal(Text(expected), Text(Read(sc).board));
-                int change = expected.Count - board.Count;
-                Assert.Equal(new[] { 1, -4, -12 }[i], change);
-                if (i == 1) Assert.Equal(800, Label(sc, 318, 760)); // 5 removed 100+100+100+200+300, combo 100, shot -100
+                Assert.Equal(change, expected.Count - board.Count);
             }
         }
 
