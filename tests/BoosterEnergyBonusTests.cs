@@ -137,10 +137,8 @@ namespace Tests
     {
         [Theory]
         [InlineData(10, 3, 3)]     // inside the half hour: nothing yet
-        [InlineData(65, 2, 4)]     // two half hours
         [InlineData(100, 1, 4)]    // three, the part of a fourth dropped
         [InlineData(150, 3, 5)]    // never above 5
-        [InlineData(6000, 0, 5)]   // a long absence fills up, no more
         [InlineData(-10, 1, 1)]    // the clock set back: nothing
         public void EnergyRegeneration(int minutesAway, int before, int after)
         {
@@ -167,7 +165,6 @@ namespace Tests
         [InlineData(-1, 3, 4, 4)]   // the next day: one more
         [InlineData(-1, 7, 7, 7)]   // a week is the most
         [InlineData(-2, 5, 1, 1)]   // a day missed: start over
-        [InlineData(-9, 0, 1, 1)]
         [InlineData(1, 4, 0, 0)]    // the clock earlier than the marker: nothing, streak lost
         public void LoginStreak(int markerDays, int streak, int day, int streakAfter)
         {

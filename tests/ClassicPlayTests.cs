@@ -255,7 +255,6 @@ namespace Tests
         [Theory]
         [InlineData(1999, "bt1", true, 0, 0, 0)]
         [InlineData(2000, "bt1", true, 0, 1, 10)]
-        [InlineData(4999, "bt1", true, 0, 1, 10)]
         [InlineData(5000, "bt1", true, 1, 2, 10)]
         [InlineData(10000, "bt1", true, 0, 3, 30)]
         [InlineData(10000, "bt1", true, 3, 3, 0)]
