@@ -97,11 +97,11 @@ public static class Social
     }
 
     /// <summary>
-    /// No pictures exist: hands a blank 64x64 texture at once.
+    /// No pictures exist: hands a blank texture at once.
     /// </summary>
     public static void CacheAvatar(Provider provider, string providerUserId, Action<string, Texture2D> onLoaded)
     {
-        onLoaded(providerUserId, new Texture2D(64, 64));
+        onLoaded(providerUserId, new Texture2D());
     }
 
     public static void InviteFriends()

@@ -19,7 +19,8 @@ namespace Tests
             return dir;
         }
 
-        public static string Run(string script, string data = null, IDictionary<string, string> env = null)
+        /// <summary>Starts the player on the data folder, with its standard streams redirected.</summary>
+        public static Process Start(string data, int seed = 1, IDictionary<string, string> env = null)
         {
             var psi = new ProcessStartInfo("dotnet")
             {
@@ -30,13 +31,18 @@ namespace Tests
             };
             psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
             psi.ArgumentList.Add("--data");
-            psi.ArgumentList.Add(data ?? NewData());
+            psi.ArgumentList.Add(data);
             psi.ArgumentList.Add("--seed");
-            psi.ArgumentList.Add("1");
+            psi.ArgumentList.Add(seed.ToString());
             // Tracking goes to a closed local port unless a test points it at its stats server stand-in.
             psi.Environment["http_proxy"] = "http://127.0.0.1:9";
             if (env != null) foreach (var kv in env) psi.Environment[kv.Key] = kv.Value;
-            using var p = Process.Start(psi);
+            return Process.Start(psi);
+        }
+
+        public static string Run(string script, string data = null, IDictionary<string, string> env = null)
+        {
+            using var p = Start(data ?? NewData(), 1, env);
             var err = p.StandardError.ReadToEndAsync();
             var output = p.StandardOutput.ReadToEndAsync();
             p.StandardInput.Write(script.Replace("\r", ""));

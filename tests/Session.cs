@@ -20,20 +20,7 @@ namespace Tests
         public Session(string data = null, int seed = 1)
         {
             Data = data ?? Play.NewData();
-            var psi = new ProcessStartInfo("dotnet")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                UseShellExecute = false,
-            };
-            psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
-            psi.ArgumentList.Add("--data");
-            psi.ArgumentList.Add(Data);
-            psi.ArgumentList.Add("--seed");
-            psi.ArgumentList.Add(seed.ToString(CultureInfo.InvariantCulture));
-            psi.Environment["http_proxy"] = "http://127.0.0.1:9";
-            p = Process.Start(psi);
+            p = Play.Start(Data, seed);
             p.ErrorDataReceived += (s, e) => { };
             p.BeginErrorReadLine();
         }

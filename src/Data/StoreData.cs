@@ -36,11 +36,6 @@ namespace Assets.Scripts.Data
         public static readonly VirtualGood LION_ROLE = new LifetimeVG("Lion", "", RoleBatteryConfig.RoleIAP[RoleType.Lion],
             new PurchaseWithMarket(RoleBatteryConfig.RoleIAP[RoleType.Lion], 9.99));
 
-        public int GetVersion()
-        {
-            return 1;
-        }
-
         public VirtualCurrency[] GetCurrencies()
         {
             return new[] { COIN_CURRENCY };
@@ -54,11 +49,6 @@ namespace Assets.Scripts.Data
         public VirtualCurrencyPack[] GetCurrencyPacks()
         {
             return new[] { COINS_1000_PACK, COINS_6000_PACK, COINS_15000_PACK };
-        }
-
-        public VirtualCategory[] GetCategories()
-        {
-            return new VirtualCategory[0];
         }
     }
 }

@@ -16,7 +16,7 @@ namespace DG.Tweening
         }
 
         // Kills every tween (their callbacks are not called).
-        public static void Clear(bool destroy = false)
+        public static void Clear()
         {
             foreach (Tween t in tweens) t.killed = true;
             tweens.Clear();

@@ -23,12 +23,11 @@ namespace DG.Tweening
                 s => new Vector3(s.x, endValue, s.z), duration);
         }
 
-        // Fast: each angle takes the shortest way to its end value.
-        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // Each angle takes the shortest way to its end value (DOTween's RotateMode.Fast).
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration)
         {
             return SimpleTweener.Vector(target, () => target.localEulerAngles, v => target.localEulerAngles = v,
-                s => mode == RotateMode.Fast ? new Vector3(s.x + Shortest(endValue.x - s.x), s.y + Shortest(endValue.y - s.y), s.z + Shortest(endValue.z - s.z)) : endValue,
-                duration);
+                s => new Vector3(s.x + Shortest(endValue.x - s.x), s.y + Shortest(endValue.y - s.y), s.z + Shortest(endValue.z - s.z)), duration);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)

@@ -9,8 +9,6 @@ namespace DG.Tweening
     public delegate T DOGetter<out T>();
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-
     public abstract class Tween
     {
         internal UnityEngine.Object target;     // dropped once this object is destroyed (null: never)

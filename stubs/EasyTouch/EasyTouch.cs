@@ -1,12 +1,12 @@
 // Small replacement of EasyTouch 3: only the swipe-end gesture, raised from the mouse pointer (button 0) when it goes
-// down and comes up again after moving more than 40 px, mostly sideways or mostly up/down.
+// down and comes up again after moving more than 40 px, mostly sideways (left or right swipes only).
 using UnityEngine;
 
 public class EasyTouch : MonoBehaviour
 {
     public delegate void SwipeEndHandler(Gesture gesture);
 
-    public enum SwipeType { None, Left, Right, Up, Down, Other }
+    public enum SwipeType { Left, Right }
 
     private const float MinSwipe = 40f;
 
@@ -43,12 +43,9 @@ public class EasyTouch : MonoBehaviour
         {
             down = false;
             Vector3 d = Input.mousePosition - start;
-            float ax = System.Math.Abs(d.x), ay = System.Math.Abs(d.y);
-            SwipeType type = SwipeType.None;
-            if (ax >= ay && ax > MinSwipe) type = d.x < 0 ? SwipeType.Left : SwipeType.Right;
-            else if (ay > ax && ay > MinSwipe) type = d.y < 0 ? SwipeType.Down : SwipeType.Up;
-            if (type != SwipeType.None && swipeEnd != null)
-                swipeEnd(new Gesture { swipe = type });
+            float ax = System.Math.Abs(d.x);
+            if (ax >= System.Math.Abs(d.y) && ax > MinSwipe && swipeEnd != null)
+                swipeEnd(new Gesture { swipe = d.x < 0 ? SwipeType.Left : SwipeType.Right });
         }
     }
 }

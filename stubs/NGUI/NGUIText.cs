@@ -1,5 +1,5 @@
 // Small replacement of NGUI: NGUIText (only its Alignment enum is used).
 public static class NGUIText
 {
-    public enum Alignment { Automatic, Left, Center, Right, Justified }
+    public enum Alignment { Automatic, Center }
 }

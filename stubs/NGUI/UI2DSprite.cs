@@ -5,7 +5,7 @@ public class UI2DSprite : UIBasicSprite
 {
     public Sprite sprite2D;
 
-    public override void MakePixelPerfect()
+    public void MakePixelPerfect()
     {
         if (sprite2D != null && sprite2D.width > 0 && sprite2D.height > 0)
         {

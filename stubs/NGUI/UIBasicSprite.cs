@@ -1,9 +1,9 @@
 // Small replacement of NGUI: UIBasicSprite, the sprite settings shared by UI2DSprite and UITexture.
 public abstract class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-    public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-    public enum Flip { Nothing, Horizontally, Vertically, Both }
+    public enum Type { Simple, Sliced, Filled }
+    public enum FillDirection { Vertical, Radial360 }
+    public enum Flip { Nothing, Vertically }
 
     public Type type = Type.Simple;
     public float fillAmount = 1f;

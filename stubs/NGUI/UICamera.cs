@@ -1,5 +1,5 @@
 // Small replacement of NGUI: UICamera, the touch delivery. Nothing polls the pointer here: the player calls
-// Press/Move/Release (or Tap) with the object found by HitTest, and the object's UIEventTrigger lists are run.
+// Press/Move/Release with the object found by HitTest, and the object's UIEventTrigger lists are run.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,11 +16,13 @@ public class UICamera : MonoBehaviour
         if (t != null) EventDelegate.Execute(t.onPress);
     }
 
-    // Runs onRelease, then onClick unless the press was dragged out.
-    public static void Release(GameObject go)
+    // Releases the currently pressed object, if any: runs onRelease, then onClick unless the press was dragged out.
+    public static void Release()
     {
-        bool click = !(go == pressed && draggedOut);
+        GameObject go = pressed;
         pressed = null;
+        if (go == null) return;
+        bool click = !draggedOut;
         draggedOut = false;
         UIEventTrigger t = Trigger(go);
         if (t == null) return;
@@ -28,32 +30,15 @@ public class UICamera : MonoBehaviour
         if (click) EventDelegate.Execute(t.onClick);
     }
 
-    // Releases the currently pressed object, if any.
-    public static void Release()
-    {
-        if (pressed != null) Release(pressed);
-        pressed = null;
-    }
-
-    public static void DragOut(GameObject go)
-    {
-        if (go == pressed) draggedOut = true;
-        UIEventTrigger t = Trigger(go);
-        if (t != null) EventDelegate.Execute(t.onDragOut);
-    }
-
-    public static void Tap(GameObject go)
-    {
-        Press(go);
-        Release(go);
-    }
-
     // Pointer moved while held: the pressed object gets a drag-out once the pointer leaves its rectangle.
     public static void Move(Vector3 screenPos)
     {
         if (pressed == null || draggedOut) return;
         UIWidget w = pressed.GetComponent<UIWidget>();
-        if (w == null || !Contains(w, screenPos)) DragOut(pressed);
+        if (w != null && Contains(w, screenPos)) return;
+        draggedOut = true;
+        UIEventTrigger t = Trigger(pressed);
+        if (t != null) EventDelegate.Execute(t.onDragOut);
     }
 
     // Top-most visible object with a UIEventTrigger whose widget rectangle holds the point.
@@ -102,7 +87,7 @@ public class UICamera : MonoBehaviour
 
     // Screen corners (min x, min y, max x, max y) of a widget, from its size, pivot and the transforms up to the root
     // (position, scale and z rotation); the camera maps world (0,0) to the screen centre, Screen.height/2 pixels per unit.
-    public static Vector4 ScreenRect(UIWidget w)
+    private static Vector4 ScreenRect(UIWidget w)
     {
         Vector2 po = w.pivotOffset;
         float x0 = -po.x * w.width, y0 = -po.y * w.height;

@@ -3,5 +3,5 @@ using UnityEngine;
 
 public class UIDrawCall : MonoBehaviour
 {
-    public enum Clipping { None, TextureMask, SoftClip, ConstrainButDontClip }
+    public enum Clipping { None, SoftClip }
 }

@@ -21,11 +21,6 @@ public class UIRoot : MonoBehaviour
         UpdateScale();
     }
 
-    protected virtual void OnDestroy()
-    {
-        list.Remove(this);
-    }
-
     private void UpdateScale()
     {
         float s = 2f / manualHeight;

@@ -25,8 +25,4 @@ public class UIWidget : UIRect
             return new Vector2(x, y);
         }
     }
-
-    public virtual void MakePixelPerfect()
-    {
-    }
 }

@@ -1,7 +1,6 @@
 // Small replacement of SimpleJson (the single-file JSON library): JsonObject, JsonArray and the static
 // SerializeObject / DeserializeObject<T>, with the parsing and writing handed to System.Text.Json.
 // Parsed numbers become long when integral, else double; strings, bools and null as such.
-using System;
 using System.Collections.Generic;
 using System.Text.Json;
 
@@ -30,17 +29,13 @@ namespace SimpleJson
             return json == null ? "null" : JsonSerializer.Serialize(json, json.GetType());
         }
 
+        // T is JsonObject or JsonArray (the only types the game reads).
         public static T DeserializeObject<T>(string json)
         {
-            Type t = typeof(T);
-            if (t == typeof(object) || t == typeof(JsonObject) || t == typeof(JsonArray))
+            using (JsonDocument doc = JsonDocument.Parse(json))
             {
-                using (JsonDocument doc = JsonDocument.Parse(json))
-                {
-                    return (T)Convert(doc.RootElement);
-                }
+                return (T)Convert(doc.RootElement);
             }
-            return JsonSerializer.Deserialize<T>(json);
         }
 
         private static object Convert(JsonElement e)

@@ -1,5 +1,4 @@
 // Stand-in for the Soomla unity3d-store SDK: the store's items (entities, currencies, packs, goods, purchase types).
-using System.Collections.Generic;
 
 namespace Soomla
 {
@@ -7,12 +6,10 @@ namespace Soomla
     {
         public string ID;
         public string Name;
-        public string Description;
 
         protected SoomlaEntity(string name, string description, string id)
         {
             Name = name;
-            Description = description;
             ID = id;
         }
     }
@@ -81,13 +78,11 @@ namespace Soomla.Store
     public class VirtualCurrencyPack : PurchasableVirtualItem
     {
         public int CurrencyAmount;
-        public string CurrencyItemId;
 
         public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId,
             PurchaseType purchaseType) : base(name, description, itemId, purchaseType)
         {
             CurrencyAmount = currencyAmount;
-            CurrencyItemId = currencyItemId;
         }
     }
 
@@ -111,33 +106,14 @@ namespace Soomla.Store
 
     public class UpgradeVG : LifetimeVG
     {
-        public string GoodItemId;
-
         public UpgradeVG(string goodItemId, string name, string description, string itemId, PurchaseType purchaseType)
-            : base(name, description, itemId, purchaseType)
-        {
-            GoodItemId = goodItemId;
-        }
-    }
-
-    public class VirtualCategory
-    {
-        public string Name;
-        public List<string> GoodItemIds;
-
-        public VirtualCategory(string name, List<string> goodItemIds)
-        {
-            Name = name;
-            GoodItemIds = goodItemIds;
-        }
+            : base(name, description, itemId, purchaseType) { }
     }
 
     public interface IStoreAssets
     {
-        int GetVersion();
         VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 }

@@ -23,14 +23,12 @@ namespace Soomla.Profile
         public Provider Provider;
         public string ProfileId;
         public string Email;
-        public string Username;
 
         public UserProfile(Provider provider, string profileId, string email, string username)
         {
             Provider = provider;
             ProfileId = profileId;
             Email = email;
-            Username = username;
         }
     }
 }

@@ -42,9 +42,7 @@ namespace Soomla.Store
 
     public static class StoreInfo
     {
-        public static List<VirtualCurrency> Currencies = new List<VirtualCurrency>();
         public static List<VirtualCurrencyPack> CurrencyPacks = new List<VirtualCurrencyPack>();
-        public static List<VirtualGood> Goods = new List<VirtualGood>();
         private static readonly Dictionary<string, VirtualItem> Items = new Dictionary<string, VirtualItem>();
 
         public static VirtualItem GetItemByItemId(string itemId)
@@ -57,13 +55,11 @@ namespace Soomla.Store
 
         internal static void SetAssets(IStoreAssets assets)
         {
-            Currencies = new List<VirtualCurrency>(assets.GetCurrencies());
             CurrencyPacks = new List<VirtualCurrencyPack>(assets.GetCurrencyPacks());
-            Goods = new List<VirtualGood>(assets.GetGoods());
             Items.Clear();
-            foreach (VirtualItem i in Currencies) Items[i.ItemId] = i;
+            foreach (VirtualItem i in assets.GetCurrencies()) Items[i.ItemId] = i;
             foreach (VirtualItem i in CurrencyPacks) Items[i.ItemId] = i;
-            foreach (VirtualItem i in Goods) Items[i.ItemId] = i;
+            foreach (VirtualItem i in assets.GetGoods()) Items[i.ItemId] = i;
         }
     }
 
@@ -74,12 +70,9 @@ namespace Soomla.Store
         /// <summary>Our addition: the order id of the last paid purchase (null before any).</summary>
         public static string LastOrderId;
 
-        public static bool Initialized { get; private set; }
-
         public static bool Initialize(IStoreAssets storeAssets)
         {
             StoreInfo.SetAssets(storeAssets);
-            Initialized = true;
             StoreEvents.OnSoomlaStoreInitialized();
             return true;
         }
@@ -103,7 +96,7 @@ namespace Soomla.Store
             StoreEvents.OnRestoreTransactionsFinished(true);
         }
 
-        internal static void BuyWithMarket(PurchasableVirtualItem item, PurchaseWithMarket pwm, string payload)
+        internal static void BuyWithMarket(PurchasableVirtualItem item, PurchaseWithMarket pwm)
         {
             StoreEvents.OnMarketPurchaseStarted(item);
             if (!TestPays)
@@ -114,8 +107,8 @@ namespace Soomla.Store
             }
             LastOrderId = "order-" + Guid.NewGuid().ToString("N");
             EngineHost.Note("billing buy " + item.ItemId + " " + pwm.MarketItem.ProductId + " paid " + LastOrderId);
-            StoreEvents.OnMarketPurchase(item, payload, new Dictionary<string, string> { { "orderId", LastOrderId } });
-            StoreEvents.OnItemPurchased(item, payload);
+            StoreEvents.OnMarketPurchase(item, "", new Dictionary<string, string> { { "orderId", LastOrderId } });
+            StoreEvents.OnItemPurchased(item, "");
         }
     }
 
@@ -123,16 +116,11 @@ namespace Soomla.Store
     {
         public static void BuyItem(string itemId)
         {
-            BuyItem(itemId, "");
-        }
-
-        public static void BuyItem(string itemId, string payload)
-        {
             PurchasableVirtualItem item = (PurchasableVirtualItem)StoreInfo.GetItemByItemId(itemId);
             PurchaseWithMarket pwm = item.PurchaseType as PurchaseWithMarket;
             if (pwm == null)
                 throw new NotSupportedException("only market purchases are sold in this stand-in: " + itemId);
-            SoomlaStore.BuyWithMarket(item, pwm, payload);
+            SoomlaStore.BuyWithMarket(item, pwm);
         }
     }
 }

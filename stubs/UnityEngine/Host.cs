@@ -44,7 +44,6 @@ namespace UnityEngine
 			foreach (var b in list) if (Live(b) && !b.started) { b.started = true; Call(b, "Start"); }
 			// As in Unity, a behaviour enabled or activated during a pass is called from the next pass on.
 			foreach (var b in list.Where(x => Live(x) && x.started).ToArray()) if (Live(b)) Call(b, "Update");
-			foreach (var b in list.Where(x => Live(x) && x.started).ToArray()) if (Live(b)) Call(b, "LateUpdate");
 			FrameCount++;
 			float now = Time.time + 1e-4f;
 			var due = destroyQueue.Where(e => e.Value <= now).ToList();
@@ -109,9 +108,7 @@ namespace UnityEngine
 				g.tr.parentT = null;
 				MarkTree(g);
 			}
-			else if (o is Transform) { }
 			else if (o is Component c) { c.destroyed = true; c.go.comps.Remove(c); }
-			else o.destroyed = true;
 		}
 
 		static void MarkTree(GameObject g)
@@ -122,9 +119,9 @@ namespace UnityEngine
 		}
 
 		// Instantiate: copy the tree, then the fields (references into the tree re-pointed), then Awake.
-		internal static GameObject CloneTree(GameObject src, out Dictionary<object, object> map)
+		internal static GameObject CloneTree(GameObject src)
 		{
-			map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var root = Build(src, null, map);
 			root.name = src.name + "(Clone)";
 			foreach (var e in map.ToList()) if (e.Key is Component) CopyFields((Component)e.Key, (Component)e.Value, map);
@@ -182,7 +179,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime => 1f / 60f;
 		public static float time => EngineHost.FrameCount / 60f;
 		public static float realtimeSinceStartup => EngineHost.FrameCount / 60f;
-		public static int frameCount => EngineHost.FrameCount;
 	}
 
 	public sealed class Input
@@ -234,13 +230,10 @@ namespace UnityEngine
 			values = File.Exists(path) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path)) : new Dictionary<string, string>();
 		}
 		public static void Save() { if (file != null) File.WriteAllText(file, JsonSerializer.Serialize(values, new JsonSerializerOptions { WriteIndented = true })); }
-		public static string GetString(string key) => GetString(key, "");
-		public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out var v) ? v : defaultValue;
+		public static string GetString(string key) => values.TryGetValue(key, out var v) ? v : "";
 		public static void SetString(string key, string value) { values[key] = value; Save(); }
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
 		public static void SetInt(string key, int value) => SetString(key, value.ToString());
-		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 	}
 
 	public sealed class SystemInfo
@@ -253,41 +246,31 @@ namespace UnityEngine
 
 	public sealed class Debug
 	{
-		public static void Log(object message) => Console.Error.WriteLine(message);
-		public static void LogWarning(object message) => Console.Error.WriteLine(message);
-		public static void LogError(object message) => Console.Error.WriteLine(message);
 		public static void LogException(Exception e) => Console.Error.WriteLine(e);
 	}
 
 	public struct LayerMask
 	{
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "POP" };
-		public int value;
 		public static int NameToLayer(string layerName)
 		{
 			int i = names.IndexOf(layerName);
 			if (i < 0 || layerName == "") { names.Add(layerName); i = names.Count - 1; }
 			return i;
 		}
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
-		public static implicit operator int(LayerMask m) => m.value;
-		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 	}
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum FontStyle { Normal, Bold }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
 		Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian,
 		Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish,
-		Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
+		Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, Unknown
 	}
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323, Mouse1, Mouse2
+		Escape, Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, E, Q, R, T, W, Y
 	}
 }

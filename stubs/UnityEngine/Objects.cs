@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: Object, GameObject, Component, Transform, Behaviour, MonoBehaviour.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -11,7 +10,6 @@ namespace UnityEngine
 		internal bool destroyed;
 		string objName;
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -19,25 +17,14 @@ namespace UnityEngine
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) => !(a == b);
-		public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
 		public override bool Equals(object o) => o is Object x ? this == x : o is null && destroyed;
 		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj) => EngineHost.ScheduleDestroy(obj, 0);
 		public static void Destroy(Object obj, float t) => EngineHost.ScheduleDestroy(obj, t);
-		public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
-		public static Object Instantiate(Object original) => Clone(original);
-
-		static Object Clone(Object o)
-		{
-			if (o is GameObject g) return EngineHost.CloneTree(g, out _);
-			if (o is Component c) { EngineHost.CloneTree(c.gameObject, out var map); return (Object)map[c]; }
-			var copy = (Object)o.MemberwiseClone();
-			copy.name = o.name + "(Clone)";
-			return copy;
-		}
+		// Only GameObject trees are cloned (the game instantiates nothing else).
+		public static T Instantiate<T>(T original) where T : Object => (T)(Object)EngineHost.CloneTree(original as GameObject);
 	}
 
 	public sealed class GameObject : Object
@@ -47,13 +34,11 @@ namespace UnityEngine
 		internal bool active = true;
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			tr = (Transform)Attach(typeof(Transform));
 			EngineHost.objects.Add(this);
-			foreach (var t in components) AddComponent(t);
 		}
 
 		public Transform transform => tr;
@@ -95,50 +80,6 @@ namespace UnityEngine
 			foreach (var c in comps) if (c is T t) return t;
 			return default(T);
 		}
-		public Component GetComponent(Type type)
-		{
-			foreach (var c in comps) if (type.IsInstanceOfType(c)) return c;
-			return null;
-		}
-		public T[] GetComponents<T>()
-		{
-			var l = new List<T>();
-			foreach (var c in comps) if (c is T t) l.Add(t);
-			return l.ToArray();
-		}
-		public T GetComponentInChildren<T>(bool includeInactive = false)
-		{
-			if (!includeInactive && !activeInHierarchy) return default(T);
-			var r = GetComponent<T>();
-			if (r != null) return r;
-			foreach (var k in tr.kids)
-			{
-				r = k.go.GetComponentInChildren<T>(includeInactive);
-				if (r != null) return r;
-			}
-			return default(T);
-		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			Collect(l, includeInactive);
-			return l.ToArray();
-		}
-		void Collect<T>(List<T> l, bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return;
-			l.AddRange(GetComponents<T>());
-			foreach (var k in tr.kids) k.go.Collect(l, includeInactive);
-		}
-		public T GetComponentInParent<T>()
-		{
-			for (var t = tr; t != null; t = t.parentT)
-			{
-				var r = t.go.GetComponent<T>();
-				if (r != null) return r;
-			}
-			return default(T);
-		}
 	}
 
 	public class Component : Object
@@ -150,18 +91,12 @@ namespace UnityEngine
 		public Camera camera => go?.GetComponent<Camera>();
 		public override string name { get => go?.name; set => go.name = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 	}
 
 	public class Behaviour : Component
 	{
 		bool isEnabled = true;
 		public bool enabled { get => isEnabled; set => isEnabled = value; }
-		public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -169,7 +104,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> kids = new List<Transform>();
@@ -210,41 +145,29 @@ namespace UnityEngine
 			return new Vector3((float)(v.x * c - v.y * s), (float)(v.x * s + v.y * c), v.z);
 		}
 
-		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
-		public void SetParent(Transform p, bool worldPositionStays)
+		// Setting the parent keeps the world position, scale and z rotation.
+		public Transform parent
 		{
-			if (ReferenceEquals(p, parentT)) return;
-			bool was = go.activeInHierarchy;
-			Vector3 wp = position, ws = lossyScale;
-			float wz = WorldZ;
-			parentT?.kids.Remove(this);
-			parentT = p;
-			p?.kids.Add(this);
-			if (worldPositionStays)
+			get => parentT;
+			set
 			{
+				var p = value;
+				if (ReferenceEquals(p, parentT)) return;
+				bool was = go.activeInHierarchy;
+				Vector3 wp = position, ws = lossyScale;
+				float wz = WorldZ;
+				parentT?.kids.Remove(this);
+				parentT = p;
+				p?.kids.Add(this);
 				lp = p is null ? wp : p.InverseTransformPoint(wp);
 				Vector3 ps = p is null ? Vector3.one : p.lossyScale;
 				ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
 				le.z = wz - (p is null ? 0 : p.WorldZ);
+				EngineHost.HierarchyChanged(go, was);
 			}
-			EngineHost.HierarchyChanged(go, was);
 		}
 
 		public int childCount => kids.Count;
 		public Transform GetChild(int index) => kids[index];
-		public Transform root { get { var t = this; while (!(t.parentT is null)) t = t.parentT; return t; } }
-		public Transform Find(string n)
-		{
-			var t = this;
-			foreach (var part in n.Split('/'))
-			{
-				t = t.kids.Find(k => k.go.name == part);
-				if (t is null) return null;
-			}
-			return t;
-		}
-		public bool IsChildOf(Transform p) { for (var t = this; !(t is null); t = t.parentT) if (ReferenceEquals(t, p)) return true; return false; }
-		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 	}
 }
