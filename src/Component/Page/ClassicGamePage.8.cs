@@ -674,7 +674,7 @@ namespace Assets.Scripts.Component.Page
                                     ele.transform.position = checkBubble.transform.position;
                                     ele.transform.localScale = new Vector3(2, 2, 0);
                                     
-                                    ele.Initialize(120, spriteList);
+                                    ele.Initialize(120, spriteList, false);
 
                                     // The clear only matters if RemoveNearBombBubble returns the
                                     // same list. The assignment on the next line replaces the
@@ -1085,7 +1085,7 @@ namespace Assets.Scripts.Component.Page
                                         ele.transform.position = checkBubble.transform.position;
                                         ele.transform.localScale = new Vector3(2, 2, 0);
 
-                                        ele.Initialize(120, spriteList);
+                                        ele.Initialize(120, spriteList, false);
 
                                         nearBombNeighbors.Clear();
                                         nearBombNeighbors = RemoveNearBombBubble(collisionBubbleSprite);
