@@ -25,6 +25,7 @@ static class Program
             else if (args[i] == "--seed") seed = int.Parse(args[i + 1], CultureInfo.InvariantCulture);
         }
         EngineHost.Init(data, seed);
+        Application.bundleIdentifier = EnvironmentInfo.PackageName;
 
         GameObject root = new GameObject("UI Root");
         root.layer = LayerMask.NameToLayer("UI");

@@ -70,7 +70,7 @@ namespace Tests
             var s = Play.Screens(o);
             Assert.True(Has(s[0], "sprite RateScreen/word_bonus"), s[0]);
             Assert.False(Has(s[1], "sprite RateScreen/word_bonus"), s[1]);               // rated: no bonus any more
-            Assert.Equal(2, o.Split('\n').Count(l => l == "openurl market://details?id=com.example.bubbleshooter"));
+            Assert.Equal(2, o.Split('\n').Count(l => l == "openurl market://details?id=" + EnvironmentInfo.PackageName));
             Assert.True(Has(s[2], "label \"310\""), s[2]);                               // 210 + 100, once
             var prefs = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(data, "PlayerPrefs.txt")));
             Assert.True(Security.TryDecrypt(prefs["CommonSetting"], out string xml));

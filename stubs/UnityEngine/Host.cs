@@ -215,7 +215,7 @@ namespace UnityEngine
 		public static string persistentDataPath { get; internal set; } = ".";
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static string bundleIdentifier => "com.example.bubbleshooter"; // set in the player settings of a real build
+		public static string bundleIdentifier { get; set; } // set by the host, as a real build's player settings set it
 		public static void OpenURL(string url) => EngineHost.Note("openurl " + url);
 		public static void Quit() { EngineHost.QuitRequested = true; }
 	}
