@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -82,41 +81,25 @@ namespace Tests
             Assert.Equal("3", Beside(s[2], "choose_level/power"));
         }
 
-        /// <summary>The stats server stand-in on a free port, recording to a log file.</summary>
+        /// <summary>The stats server stand-in, run in this process on a free port, recording to a log file.</summary>
         sealed class StatsServer : IDisposable
         {
-            readonly Process p;
+            readonly TcpListener listener;
             public readonly string Log = Path.Combine(Play.NewData(), "stats.log");
             public readonly Dictionary<string, string> Env;
 
-            public StatsServer(string reissue = null)
+            public StatsServer()
             {
-                var l = new TcpListener(IPAddress.Loopback, 0);
-                l.Start();
-                int port = ((IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-                var psi = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
-                psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "StatsServer.dll"));
-                foreach (string a in new[] { "--port", port.ToString(), "--log", Log }) psi.ArgumentList.Add(a);
-                if (reissue != null)
-                {
-                    string file = Path.Combine(Path.GetDirectoryName(Log), "reissue.txt");
-                    File.WriteAllText(file, reissue);
-                    psi.ArgumentList.Add("--reissue");
-                    psi.ArgumentList.Add(file);
-                }
-                p = Process.Start(psi);
-                p.StandardOutput.ReadLine();   // "stats server listening on ..."
-                Env = new Dictionary<string, string> { { "http_proxy", "http://127.0.0.1:" + port } };
+                listener = global::Program.Start(0, Log);
+                Env = new Dictionary<string, string> { { "http_proxy", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port } };
             }
 
             public string[] Requests => File.Exists(Log) ? File.ReadAllLines(Log) : new string[0];
 
             public void Dispose()
             {
-                p.Kill();
-                p.WaitForExit();
-                p.Dispose();
+                listener.Stop();
+                global::Program.TestReissue.Clear();
             }
         }
 
@@ -133,7 +116,8 @@ namespace Tests
         [Fact]
         public void AReissueListedAtTheServerCreditsItsCoinPackOnce()
         {
-            using var server = new StatsServer("777 coins_1000\n");
+            using var server = new StatsServer();
+            global::Program.TestReissue.Add(new object[] { 777, "coins_1000" });
             string data = Play.NewData();
             Screen first = Screens(Play.Run("tap btnRate#2\nwait 3\ntap btnEndless\nwait 1\nscreen\n", data, server.Env)).Last();
             Assert.Equal("1210", Beside(first, "Protack/coins"));                  // 200 + 10 bonus + 1000

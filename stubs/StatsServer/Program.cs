@@ -2,8 +2,8 @@
 // A small HTTP server on 127.0.0.1 that the game reaches through the http_proxy environment variable, so requests
 // arrive in proxy form (absolute URL in the request line). Each request is recorded (the full URL, one line, printed
 // and appended to the --log file) and answered 200 with an empty body; a path ending in /PayReissue answers
-// {"Reissue":[[id,"productId"],...]} from the --reissue list file (lines "id productId"; [] when none).
-// Usage: StatsServer [--port N (8765)] [--log FILE] [--reissue FILE]
+// {"Reissue":[]}: like the billing stand-in, it grants no purchase.
+// Usage: StatsServer [--port N (8765)] [--log FILE]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,31 +11,50 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 
 public static class Program
 {
     static string _log;
-    static string _reissue;
     static readonly object Lock = new object();
+
+    /// <summary>Our addition for tests: the [id, productId] pairs that PayReissue answers. Only a test's own call adds to it.</summary>
+    public static readonly List<object[]> TestReissue = new List<object[]>();
 
     public static void Main(string[] args)
     {
         int port = 8765;
+        string log = null;
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--port") port = int.Parse(args[i + 1]);
-            else if (args[i] == "--log") _log = args[i + 1];
-            else if (args[i] == "--reissue") _reissue = args[i + 1];
+            else if (args[i] == "--log") log = args[i + 1];
         }
+        Start(port, log);
+        Console.WriteLine("stats server listening on 127.0.0.1:" + port);
+        Thread.Sleep(Timeout.Infinite);
+    }
+
+    /// <summary>Listens on 127.0.0.1 (port 0: a free one) and serves in the background until the listener is stopped.</summary>
+    public static TcpListener Start(int port, string log)
+    {
+        _log = log;
         TcpListener listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
-        Console.WriteLine("stats server listening on 127.0.0.1:" + port);
-        while (true)
+        Task.Run(() =>
         {
-            TcpClient client = listener.AcceptTcpClient();
-            Task.Run(() => Serve(client));
-        }
+            try
+            {
+                while (true)
+                {
+                    TcpClient client = listener.AcceptTcpClient();
+                    Task.Run(() => Serve(client));
+                }
+            }
+            catch (Exception) { }   // stopped
+        });
+        return listener;
     }
 
     static void Serve(TcpClient client)
@@ -104,18 +123,6 @@ public static class Program
 
     static string ReissueBody()
     {
-        List<object> list = new List<object>();
-        if (_reissue != null && File.Exists(_reissue))
-        {
-            foreach (string raw in File.ReadAllLines(_reissue))
-            {
-                string[] f = raw.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (f.Length < 2) continue;
-                long n;
-                object id = long.TryParse(f[0], out n) ? (object)n : f[0];
-                list.Add(new object[] { id, f[1] });
-            }
-        }
-        return JsonSerializer.Serialize(new Dictionary<string, object> { { "Reissue", list } });
+        lock (Lock) return JsonSerializer.Serialize(new Dictionary<string, object> { { "Reissue", TestReissue } });
     }
 }
