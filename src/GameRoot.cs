@@ -53,12 +53,12 @@ namespace Assets.Scripts
             AeTracker.Login();
             AeTracker.RefreshPayReissue();
 
-            // The energy popup is built here for Update to drive; it stays hidden until shown.
+            // The energy popup is built here for LateUpdate to drive, after the frame's pages and popups; it stays hidden until shown.
             TipsPhysicalValuePop.Instance.gameObject.SetActive(false);
             HomePage.Instance.Show(true);
         }
 
-        void Update()
+        void LateUpdate()
         {
             TipsPhysicalValuePop.Instance.UpdateSelf();
         }

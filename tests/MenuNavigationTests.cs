@@ -135,6 +135,16 @@ namespace Tests
         }
 
         [Fact]
+        public void EscapeClosesTheShopOverTheBoosterPageAndNotThePage()
+        {
+            var s = Run("tap btnRate#2\nwait 2\ntap btnShop\nwait 1\nkey Escape\nwait 1\ntap btnPuzzle\nwait 2\ntap Scene_1\nwait 3\n" +
+                        "tap btnSelectEle\nwait 2\ntap btnGo#12\nwait 1\ntap coinAddGo\nwait 1\nkey Escape\nwait 1\nscreen\n");
+            Assert.Equal("ChosePropertyPage", s[0].Page);
+            Assert.Empty(s[0].Popups);
+            Assert.True(s[0].Has("sprite", "Protack/btn_boom2"), s[0].ToString());  // the bomb stays picked
+        }
+
+        [Fact]
         public void StarredLevelOpensTheNextOneOnBothMaps()
         {
             string data = DataWith(c => c.SceneDataGet(1).SceneLevelDataGet(1).MaxStarNum = 1,

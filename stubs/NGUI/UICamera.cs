@@ -126,7 +126,7 @@ public class UICamera : MonoBehaviour
         return new Vector3(world.x * Screen.height / 2f + Screen.width / 2f, world.y * Screen.height / 2f + Screen.height / 2f, 0f);
     }
 
-    private static int PanelDepth(Transform tr)
+    internal static int PanelDepth(Transform tr)
     {
         for (; tr != null; tr = tr.parent)
         {

@@ -42,8 +42,12 @@ namespace UnityEngine
 			Input.BeginFrame();
 			var list = behaviours.ToArray();
 			foreach (var b in list) if (Live(b) && !b.started) { b.started = true; Call(b, "Start"); }
-			// As in Unity, a behaviour enabled or activated during a pass is called from the next pass on.
-			foreach (var b in list.Where(x => Live(x) && x.started).ToArray()) if (Live(b)) Call(b, "Update");
+			// As in Unity, a behaviour enabled or activated during a pass is called from the next pass on. The game's
+			// script order: pages before popups (the "POP" layer), these by their panel's depth, the top one last.
+			int pop = LayerMask.NameToLayer("POP");
+			var live = list.Where(x => Live(x) && x.started).OrderBy(x => x.go.layer == pop ? UICamera.PanelDepth(x.transform) : int.MinValue).ToArray();
+			foreach (var b in live) if (Live(b)) Call(b, "Update");
+			foreach (var b in live) if (Live(b)) Call(b, "LateUpdate");
 			FrameCount++;
 			float now = Time.time + 1e-4f;
 			var due = destroyQueue.Where(e => e.Value <= now).ToList();
