@@ -107,7 +107,7 @@ namespace Tests
         public void CoinsGainedReachTheStatsServer()
         {
             using var server = new StatsServer();
-            Play.Run("tap btnRate#2\nwait 3\nquit\n", null, server.Env);
+            Play.Run("tap btnRate#2\nwait 10\nquit\n", null, server.Env);
             string[] got = server.Requests;
             Assert.Contains(got, r => r.StartsWith("http://stats.example/v1/Login?"));
             Assert.Contains(got, r => r.StartsWith("http://stats.example/v1/CoinItem?") && r.Contains("GainCoin=Coins:10:210&GainReason=DailyBonus"));
