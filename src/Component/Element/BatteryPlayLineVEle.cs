@@ -111,10 +111,10 @@ namespace Assets.Scripts.Component.Element
                     collier = collider.transform.localPosition + new Vector3(0, downShift);
                     lineVector3 = currentGo.transform.localPosition;
                     deltaVector3 = collier - lineVector3;
-                    // Any bubble above y = 400 sets the flag, and every later dot is then hidden.
+                    // Any bubble above y = 400 is skipped and takes no part in the collision check.
                     if (collier.y > 400)
                     {
-                        CloseLineFlag = true;
+                        continue;
                     }
                     if (CloseLineFlag)
                     {
