@@ -134,6 +134,10 @@ namespace Assets.Scripts.Component.Element
                         // destroyed; it is laid over the default avatar as a new 64x64 texture.
                         Social.CacheAvatar(Provider.FACEBOOK, ProviderUserId, delegate (String profileId, Texture2D avatar)
                         {
+                            if (avatarSprite == null)
+                            {
+                                return;
+                            }
                             UITexture texture = NGUITools.AddWidget<UITexture>(avatarSprite.gameObject);
                             // Each callback creates a new Material, so a row that reloads its
                             // avatar gains another material and texture widget.
@@ -164,14 +168,15 @@ namespace Assets.Scripts.Component.Element
         }
 
         /// <summary>
-        /// Changes only the label texts, the rank alpha and the star, not the rank text or colour,
-        /// so a row that moves across rank 3 keeps its old rank colour. isMe is ignored.
+        /// Changes the label texts, the rank text, colour and alpha, and the star. isMe is ignored.
         /// </summary>
         public void UpdateScore(ScoreData score, bool isMe = false)
         {
             Score = score;
+            rankLabel.text = score.rank.ToString(System.Globalization.CultureInfo.InvariantCulture);
             if (Score.rank <= 3)
             {
+                rankLabel.color = TopFontColor;
                 rankLabel.alpha = 1f;
                 rankUISprite.gameObject.SetActive(true);
             }
@@ -179,6 +184,7 @@ namespace Assets.Scripts.Component.Element
             {
                 // This matches the alpha channel of NormalRankFontColor, so ranks below the top
                 // three look the same as at build time.
+                rankLabel.color = NormalRankFontColor;
                 rankLabel.alpha = 0.6313726f;
                 rankUISprite.gameObject.SetActive(false);
             }
