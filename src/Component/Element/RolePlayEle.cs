@@ -13,7 +13,7 @@ namespace Assets.Scripts.Component.Element
     public class RolePlayEle : MonoBehaviour
     {
         public SkeletonAnimation skeletonAnimation;
-        private AnimationState animationState;
+        private Spine.AnimationState animationState;
 
         public RoundyState CurrentState;
         public float Delay = 0f;
