@@ -528,13 +528,15 @@ namespace Assets.Scripts.Component.Page
                     num = j;
                 }
             }
-            // While the nearest top cell is taken, the search steps one column toward the side
-            // nearer the shot. At the first or last column it stops stepping.
+            // While the nearest top cell is taken, the search moves to the nearest column not yet
+            // tried. If every column has been tried it stops.
             while (ExsitBubble[0][num] != null)
             {
-                if (num >= 1 && num < GRID_X_SIZE - 1)
+                array[num] = float.MaxValue;
+                int next = Array.IndexOf(array, array.Min());
+                if (array[next] < float.MaxValue)
                 {
-                    num = ((Vector2.Distance(new Vector2((float)(-197 + (num + 1) * 44), 0f), new Vector2(localPositionNext.x, 0f)) <= Vector2.Distance(new Vector2((float)(-197 + (num - 1) * 44), 0f), new Vector2(localPositionNext.x, 0f))) ? (num + 1) : (num - 1));
+                    num = next;
                 }
                 else
                 {
