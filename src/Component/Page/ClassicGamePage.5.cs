@@ -266,7 +266,7 @@ namespace Assets.Scripts.Component.Page
             List<GameObject> RemoveList = new List<GameObject>();
             int gridX = bombSprite.GetComponent<BubbleEle>().newGridX;
             int gridY = bombSprite.GetComponent<BubbleEle>().gridY;
-            if (bombSprite.GetComponent<BubbleEle>().newGridX > 0 && bombSprite.GetComponent<BubbleEle>().newGridX < GRID_Y_SIZE)           //爆炸气泡 不在第一行
+            if (bombSprite.GetComponent<BubbleEle>().newGridX > 0 && bombSprite.GetComponent<BubbleEle>().newGridX < GRID_Y_SIZE - 1)           //爆炸气泡 不在第一行
             {
                 if (bombSprite.GetComponent<BubbleEle>().gridY > 0 && bombSprite.GetComponent<BubbleEle>().gridY < GRID_X_SIZE)         //在中间区域
                 {
