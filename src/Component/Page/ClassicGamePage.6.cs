@@ -827,7 +827,7 @@ namespace Assets.Scripts.Component.Page
                                 // (gridx-2, gridy-1) is reached only through (gridx-1, gridy).
                                 if(gridx >= 2)
 								{
-                                    if(ExsitBubble[gridx-1][gridy] != null || ExsitBubble[gridx-1][gridy+1] != null)
+                                    if(ExsitBubble[gridx-1][gridy] != null || (gridy <= GRID_X_SIZE-2 && ExsitBubble[gridx-1][gridy+1] != null))
 									{
 										if (ExsitBubble[gridx-2][gridy] != null && ExsitBubble[gridx-2][gridy].GetComponent<BubbleEle>().state != BubbleState.Breth)
 										{
