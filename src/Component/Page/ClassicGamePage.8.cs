@@ -194,8 +194,8 @@ namespace Assets.Scripts.Component.Page
                 {
                     // A queued bubble whose colour no longer appears on the board is replaced with
                     // a fresh roll from GetBubbleKind. Special, Bomb, ElectricEffect and IronBall
-                    // are exempt because they match no colour. The SameRemove test reads
-                    // nextSprite, not playerSprite.
+                    // are exempt because they match no colour. SameRemove is also
+                    // exempt.
                     if (CountBoardBubbles().Contains(playerSprite.GetComponent<BubbleEle>().kind) == false &&
                     playerSprite.GetComponent<BubbleEle>().kind !=
                     BubbleKind.Special
@@ -205,7 +205,7 @@ namespace Assets.Scripts.Component.Page
                     BubbleKind.ElectricEffect
                     && playerSprite.GetComponent<BubbleEle>().kind !=
                     BubbleKind.IronBall
-                    && nextSprite.GetComponent<BubbleEle>().kind !=
+                    && playerSprite.GetComponent<BubbleEle>().kind !=
                     BubbleKind.SameRemove)
                     {
                         // The object is deactivated before Destroy so it disappears this frame.
@@ -250,8 +250,8 @@ namespace Assets.Scripts.Component.Page
                         nextSprite.transform.localPosition = BubbleEle.secBublePosition;
                     }
 
-                    // The third slot is checked only in 3-bubble mode. Its SameRemove exemption
-                    // also reads nextSprite, as in the first check.
+                    // The third slot is checked only in 3-bubble mode. SameRemove is exempt
+                    // there too, as in the first check.
                     if (is3BubbleSwap && CountBoardBubbles().Contains(thirdSprite.GetComponent<BubbleEle>().kind) ==
                     false &&
                     thirdSprite.GetComponent<BubbleEle>().kind !=
@@ -262,7 +262,7 @@ namespace Assets.Scripts.Component.Page
                     BubbleKind.ElectricEffect
                     && thirdSprite.GetComponent<BubbleEle>().kind !=
                     BubbleKind.IronBall
-                    && nextSprite.GetComponent<BubbleEle>().kind !=
+                    && thirdSprite.GetComponent<BubbleEle>().kind !=
                     BubbleKind.SameRemove)
                     {
                         thirdSprite.gameObject.SetActive(false);
