@@ -3,6 +3,7 @@ using Assets.Scripts.Component.Element;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Util;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Assets.Scripts.Component.Page {
 
@@ -296,7 +297,7 @@ namespace Assets.Scripts.Component.Page {
 				gogetSprite=stoneBubbles[i];
 				if(!gogetSprite.GetComponent<BubbleEle>().fallChecked){
 					gogetSprite.GetComponent<BubbleEle>().fallChecked = true;
-					FallCheck(gogetSprite.GetComponent<BubbleEle>().gridX, gogetSprite.GetComponent<BubbleEle>().gridY);
+					FallCheck(gogetSprite.GetComponent<BubbleEle>().newGridX, gogetSprite.GetComponent<BubbleEle>().gridY);
 				}
 			}
 
@@ -415,14 +416,14 @@ namespace Assets.Scripts.Component.Page {
 				}
 			}
 			
-			// When the nearest column is taken, the search steps toward the closer neighbouring
-			// column until it finds a free one. It stops at either edge column.
+			// When the nearest column is taken, the search moves to the nearest column not yet
+			// tried. If every column has been tried it stops.
 			while (ExsitBubble[0][index] != null)  
 			{  
-				if(index>=1&&index<(GRID_X_SIZE-1)){
-					index=Vector2.Distance(new Vector2(-197 + (index + 1) * 44, 0),new Vector2(localPositionNext.x, 0))
-							>Vector2.Distance(new Vector2(-197 + (index - 1) * 44, 0),new Vector2(localPositionNext.x, 0))
-							?(index-1):(index+1);
+				distance[index]=float.MaxValue;
+				int next=System.Array.IndexOf(distance,distance.Min());
+				if(distance[next]<float.MaxValue){
+					index=next;
 				}else{
 					break;
 				}
