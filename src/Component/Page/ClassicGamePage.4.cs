@@ -317,7 +317,7 @@ namespace Assets.Scripts.Component.Page {
                                     newBubble = ExsitBubble [collisionBubble.newGridX] [collisionBubble.gridY - 1];
                                 } else {
                                     // Third choice: the other touching cell in the next row.
-                                    if (ExsitBubble [collisionBubble.newGridX + 1] [collisionBubble.gridY] == null) {
+                                    if (collisionBubble.gridY < GRID_X_SIZE - 1 && ExsitBubble [collisionBubble.newGridX + 1] [collisionBubble.gridY] == null) {
                                         ExsitBubble [collisionBubble.newGridX + 1] [collisionBubble.gridY] = (GameObject)GameObject.Instantiate (Res.GameObjects ["Bubble"]);
                                         Extension.AddGo (gameObjContainer, ExsitBubble [collisionBubble.newGridX + 1] [collisionBubble.gridY], (collisionBubble.newGridX + 1) + "_" + collisionBubble.gridY, string.Empty);
                                         ExsitBubble [collisionBubble.newGridX + 1] [collisionBubble.gridY].GetComponent<BubbleEle> ().Initialize (collisionBubble.gridX + 1, collisionBubble.gridY, checkBubble.GetComponent<BubbleEle> ().kind, false,false,false);

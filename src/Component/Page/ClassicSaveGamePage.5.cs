@@ -351,7 +351,7 @@ namespace Assets.Scripts.Component.Page {
 								ExsitBubble[collisionScript.newGridX][collisionScript.gridY - 1].GetComponent<BubbleEle>().newGridX = collisionScript.newGridX;
 								newBubble = ExsitBubble[collisionScript.newGridX][collisionScript.gridY - 1];
 							}
-							else if (null == ExsitBubble[collisionScript.newGridX + 1][collisionScript.gridY])
+							else if (collisionScript.gridY < (GRID_X_SIZE - 1) && null == ExsitBubble[collisionScript.newGridX + 1][collisionScript.gridY])
 							{
 								ExsitBubble[collisionScript.newGridX + 1][collisionScript.gridY] = (GameObject)UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]);
 								gameObjContainer.AddGo(ExsitBubble[collisionScript.newGridX + 1][collisionScript.gridY], (collisionScript.newGridX + 1) + "_" + collisionScript.gridY);

@@ -473,7 +473,7 @@ namespace Assets.Scripts.Component.Page
                                     }
                                     else
                                     {
-                                        if (ExsitBubble[collision.newGridX + 1][collision.gridY] == null)
+                                        if (collision.gridY < GRID_X_SIZE - 1 && ExsitBubble[collision.newGridX + 1][collision.gridY] == null)
                                         {
                                             ExsitBubble[collision.newGridX + 1][collision.gridY] = (GameObject)Instantiate(Res.GameObjects["Bubble"]);
 
