@@ -194,11 +194,11 @@ namespace Assets.Scripts.Component.Page
                         FallList.RemoveAt(i);
                     }
                 }
-                // With an iron ball, falls are paid incrementally, like removals, using the total
-                // versus the already-paid count.
+                // With an iron ball, falls are paid incrementally, using the total versus the
+                // already-paid count.
                 if (fireIronball && fallCountHaveGotScore < totalFallCount)
                 {
-                    int score = getscore.GetShootScore(totalFallCount, fallCountHaveGotScore);
+                    int score = getscore.GetFallScore(totalFallCount, fallCountHaveGotScore);
                     CurSceneLevelData.Score += score;
                     bgScore += score;
                     fallCountHaveGotScore = totalFallCount;

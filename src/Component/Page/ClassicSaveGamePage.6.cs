@@ -249,7 +249,7 @@ namespace Assets.Scripts.Component.Page
                 // to totalFallCount.
                 if (fireIronball && fallCountHaveGotScore < totalFallCount)
                 {
-                    var score = getscore.GetShootScore(totalFallCount, fallCountHaveGotScore);
+                    var score = getscore.GetFallScore(totalFallCount, fallCountHaveGotScore);
                     CurSceneLevelData.Score = CurSceneLevelData.Score + score;
                     bgScore += score;
                     fallCountHaveGotScore = totalFallCount;
@@ -370,7 +370,7 @@ namespace Assets.Scripts.Component.Page
             // Inner rows: neighbours both above and below exist, and rows two away are added only
             // when in range.
             if (bombSprite.GetComponent<BubbleEle>().newGridX > 0
-                && bombSprite.GetComponent<BubbleEle>().newGridX < GRID_Y_SIZE)
+                && bombSprite.GetComponent<BubbleEle>().newGridX < GRID_Y_SIZE - 1)
             {
                 if (bombSprite.GetComponent<BubbleEle>().gridY > 0
                     && bombSprite.GetComponent<BubbleEle>().gridY < GRID_X_SIZE)
