@@ -698,7 +698,7 @@ namespace Assets.Scripts.Component.Page
                         {
                             // This branch takes both of the last two columns of an odd row, j =
                             // GRID_X_SIZE - 2 and j = GRID_X_SIZE - 1. Any read at j + 1 therefore
-                            // needs its own column check, as the two marked ones below have.
+                            // needs its own column check, as the ones below have.
                             if (ExsitBubble[i - 1][j] != null && ExsitBubble[i - 1][j].GetComponent<BubbleEle>().state != BubbleState.Breth)
                             {
                                 ExsitBubble[i - 1][j].GetComponent<BubbleEle>().BrethAngle = 7 * Mathf.PI / 6;
@@ -746,7 +746,7 @@ namespace Assets.Scripts.Component.Page
                             // grid.
                             if (i >= 2)
                             {
-                                if (ExsitBubble[i - 1][j] != null || ExsitBubble[i - 1][j + 1] != null)
+                                if (ExsitBubble[i - 1][j] != null || (j <= (GRID_X_SIZE - 2) && ExsitBubble[i - 1][j + 1] != null))
                                 {
                                     if (ExsitBubble[i - 2][j] != null && ExsitBubble[i - 2][j].GetComponent<BubbleEle>().state != BubbleState.Breth)
                                     {
