@@ -313,6 +313,7 @@ namespace Assets.Scripts.Component.Page
             bool index = false;
             while (ClusterBubble.Count != 0)
             {
+                index = false;
                 for (int i = 0; i < ClusterBubble.Count; i++)
                 {
                     // Row 0 is the ceiling and is never checked. Odd and even rows reach the row
