@@ -37,8 +37,8 @@ namespace Assets.Scripts.Component.Page
                 // Index 0 looks to row newGridX - 1 first, then to the left along the same row.
                 case 0:
 
-                    // An odd row is at least row 1, so newGridX - 1 cannot go below zero here.
-                    if (collision.newGridX % 2 != 0)
+                    // Row 0 has no row above, so newGridX - 1 cannot go below zero here.
+                    if (collision.newGridX > 0)
                     {
                         if (collision.newGridX % 2 != 0)
                         {
