@@ -319,9 +319,9 @@ namespace Assets.Scripts.Component.Page
             int GridX = bombSprite.GetComponent<BubbleEle>().newGridX;
             int GridY = bombSprite.GetComponent<BubbleEle>().gridY;
             // newGridX is the first index of ExsitBubble and is bounded by GRID_Y_SIZE. gridY is
-            // the second index and is bounded by GRID_X_SIZE. Row 0 and column 0 get their own
-            // branches, so no negative index is read.
-            if (bombSprite.GetComponent<BubbleEle>().newGridX > 0 && bombSprite.GetComponent<BubbleEle>().newGridX < GRID_Y_SIZE)
+            // the second index and is bounded by GRID_X_SIZE. Row 0, the last row and column 0 get
+            // their own branches, so no index outside the grid is read.
+            if (bombSprite.GetComponent<BubbleEle>().newGridX > 0 && bombSprite.GetComponent<BubbleEle>().newGridX < GRID_Y_SIZE - 1)
             {
                 if (bombSprite.GetComponent<BubbleEle>().gridY > 0 && bombSprite.GetComponent<BubbleEle>().gridY < GRID_X_SIZE)
                 {
