@@ -839,7 +839,7 @@ namespace Assets.Scripts.Component.Page
                         if (xIndex >= 2)
                         {
                             if (ExsitBubble[xIndex - 1][yIndex] != null ||
-                                ExsitBubble[xIndex - 1][yIndex + 1] != null)
+                                (yIndex <= GRID_X_SIZE - 2 && ExsitBubble[xIndex - 1][yIndex + 1] != null))
                             {
                                 if (ExsitBubble[xIndex - 2][yIndex] != null && ExsitBubble[xIndex - 2][yIndex].GetComponent<BubbleEle>().state != BubbleState.Breth)
                                 {
