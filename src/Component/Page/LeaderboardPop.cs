@@ -390,9 +390,10 @@ namespace Assets.Scripts.Component.Page
                 scoreList[i].rank = i + 1;
 
                 // Rows are reused by index and only new ones are created. A shorter list than last
-                // time leaves the extra old rows in place below the new ones.
+                // time hides the extra old rows below the new ones.
                 if (i < _globalItemList.Count)
                 {
+                    _globalItemList[i].gameObject.SetActive(true);
                     _globalItemList[i].UpdateScore(scoreList[i]);
                 }
                 else
@@ -404,6 +405,11 @@ namespace Assets.Scripts.Component.Page
                     Ele.Initialize(scoreList[i]);
                     _globalItemList.Add(Ele);
                 }
+            }
+
+            for (int i = scoreList.Count; i < _globalItemList.Count; ++i)
+            {
+                _globalItemList[i].gameObject.SetActive(false);
             }
 
             // The blank spacer goes one row past the last entry. With 100 entries that is y = 300
@@ -420,6 +426,7 @@ namespace Assets.Scripts.Component.Page
                 scoreList[i].rank = i + 1;
                 if (i < _friendItemList.Count)
                 {
+                    _friendItemList[i].gameObject.SetActive(true);
                     _friendItemList[i].UpdateScore(scoreList[i]);
                 }
                 else
@@ -429,6 +436,11 @@ namespace Assets.Scripts.Component.Page
                     Ele.Initialize(scoreList[i]);
                     _friendItemList.Add(Ele);
                 }
+            }
+
+            for (int i = scoreList.Count; i < _friendItemList.Count; ++i)
+            {
+                _friendItemList[i].gameObject.SetActive(false);
             }
 
             // The invite button takes the slot right after the last friend. With 2 friends it sits
