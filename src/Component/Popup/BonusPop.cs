@@ -118,11 +118,11 @@ namespace Assets.Scripts.Component.Popup
         /// </summary>
         public void Intial(int inToday)
         {
-            this.today = inToday;
-            // Out-of-range days keep today but leave todayBonus and the grid untouched, so
-            // claiming then adds whatever todayBonus already holds.
-            if (this.today < 1 || this.today > 7)
+            // Out-of-range days leave today, todayBonus and the grid untouched, so claiming then
+            // uses the previous day and adds whatever todayBonus already holds.
+            if (inToday < 1 || inToday > 7)
                 return;
+            this.today = inToday;
 
             // Day 1 maps to index 0 of the config table, e.g. today 3 reads dailyBonusCoin[2].
             this.todayBonus = GameConfig.dailyBonusCoin[today - 1];
