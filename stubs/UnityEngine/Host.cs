@@ -182,6 +182,7 @@ namespace UnityEngine
 		public static float deltaTime => 1f / 60f;
 		public static float unscaledDeltaTime => 1f / 60f;
 		public static float time => EngineHost.FrameCount / 60f;
+		public static int frameCount => EngineHost.FrameCount;
 		public static float realtimeSinceStartup => EngineHost.FrameCount / 60f;
 	}
 

@@ -20,6 +20,8 @@ namespace Assets.Scripts.Component.Popup
 
         public bool _autoClose = true;
 
+        protected static int _escapeHandledFrame = -1;
+
         protected Pop()
         {
         }
@@ -113,8 +115,9 @@ namespace Assets.Scripts.Component.Popup
         protected virtual void Update()
         {
             //当此Pop是当前活动的，并且用户按下键盘上的“esc”键调用Close方法。
-            if (Input.GetKeyDown(KeyCode.Escape) && GameRoot.Instance.CurPop == this)
+            if (Input.GetKeyDown(KeyCode.Escape) && GameRoot.Instance.CurPop == this && _escapeHandledFrame != Time.frameCount)
             {
+                _escapeHandledFrame = Time.frameCount;
                 Close();
             }
         }

@@ -207,7 +207,7 @@ namespace Assets.Scripts.Component.Popup
         protected override void Update()
         {
             // Escape only acts when this pop-up is the current top pop-up.
-            if (Input.GetKeyDown(KeyCode.Escape) && GameRoot.Instance.CurPop == this)
+            if (Input.GetKeyDown(KeyCode.Escape) && GameRoot.Instance.CurPop == this && _escapeHandledFrame != Time.frameCount)
             {
                 OnBtnCloseRelease(null);
             }

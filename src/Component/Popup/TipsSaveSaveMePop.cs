@@ -191,7 +191,7 @@ namespace Assets.Scripts.Component.Popup
 
             // Back/Escape counts as declining the revive, but only while this popup is the current
             // one. This works even before the close button appears.
-            if (Input.GetKeyDown(KeyCode.Escape) && GameRoot.Instance.CurPop == this)
+            if (Input.GetKeyDown(KeyCode.Escape) && GameRoot.Instance.CurPop == this && _escapeHandledFrame != Time.frameCount)
             {
                 OnBtnCloseRelease(null);
             }
