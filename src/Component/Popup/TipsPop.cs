@@ -143,15 +143,22 @@ namespace Assets.Scripts.Component.Popup
         private void OnComfirmRelease(GameObject go)
         {
             base.Close();
-            if (ConfirmAction != null)
-                ConfirmAction();
+            Action confirm = ConfirmAction;
+            Action close = CloseAction;
+            Action refresh = CoinRefreshAction;
+            CoinRefreshAction = null;
+            ShowAction = null;
+            CloseAction = null;
+            ConfirmAction = null;
+            if (confirm != null)
+                confirm();
             else
             {
                 StorePop.Instance.Show(false);
                 // The store takes over CloseAction and the coin refresh, so the original caller is
                 // told when the store closes or the balance changes.
-                StorePop.Instance.CloseAction = CloseAction;
-                StorePop.Instance.BalanceChangedAction = CoinRefreshAction;
+                StorePop.Instance.CloseAction = close;
+                StorePop.Instance.BalanceChangedAction = refresh;
             }
         }
 
