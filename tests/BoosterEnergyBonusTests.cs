@@ -137,6 +137,7 @@ namespace Tests
     {
         [Theory]
         [InlineData(10, 3, 3)]     // inside the half hour: nothing yet
+        [InlineData(50, 2, 3)]     // one whole half hour, not rounded up to two
         [InlineData(100, 1, 4)]    // three, the part of a fourth dropped
         [InlineData(150, 3, 5)]    // never above 5
         [InlineData(-10, 1, 1)]    // the clock set back: nothing

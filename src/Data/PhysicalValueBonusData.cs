@@ -89,10 +89,10 @@ namespace Assets.Scripts.Data
 			{
 				timePass = DateTime.Now - PhysicalValueBonusDataTime;
 				// Resetting to now drops the leftover part of a cycle. For example, 75 minutes
-				// past the stamp rounds to 2 units (Convert.ToInt32 rounds half to even), and the
+				// past the stamp counts as 2 whole units, and the
 				// extra 15 minutes is lost.
 				PhysicalValueBonusDataTime = DateTime.Now;
-				PhysicalValuesAdd=Convert.ToInt32(timePass.TotalMinutes / 30);
+				PhysicalValuesAdd=Convert.ToInt32(Math.Floor(timePass.TotalMinutes / 30));
 
 				if (PhysicalValuesAdd < 0)
 				{
