@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 13 items 4-6 (boosters, energy, daily bonus) and issue 12 item 4, each through the player.</summary>
+    /// <summary>Boosters, energy, the daily bonus and the slot unlock, each through the player.</summary>
     public class BoosterEnergyBonusTests
     {
         // A first launch: the daily bonus (10 coins) is taken, so the player holds 210 coins.

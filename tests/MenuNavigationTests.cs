@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The start, the saved data, the world globe, the two level maps and the back key (issues 9 and 13).</summary>
+    /// <summary>The start, the saved data, the world globe, the two level maps and the back key.</summary>
     public class MenuNavigationTests
     {
         static List<Screen> Run(string script, string data = null) =>

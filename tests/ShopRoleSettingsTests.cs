@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Issue 13 items 7-10, issue 8 (the shop) and issue 7's sign-in check, each through the player.</summary>
+    /// <summary>Roles, turrets and scenes, settings and help, rate, the leaderboard with the sign-in, and the shop, each through the player.</summary>
     public class ShopRoleSettingsTests
     {
         // A first launch: the daily bonus (10 coins) is taken, so the player holds 210 coins.
@@ -93,7 +93,7 @@ namespace Tests
             Assert.True(Has(s[3], "label \"Player\"") && Has(s[3], "label " + high), s[3]); // then lists them
             Assert.True(Has(s[3], "button friendInviteButtonEle"), s[3]);
 
-            // Issue 7: the home page's Facebook button signs in and hides; the leaderboard shows the high score.
+            // The home page's Facebook button signs in and hides; the leaderboard shows the high score.
             // (a new launch: the button, hidden by the earlier sign-in, comes back after its 4-s grace delay)
             string o = Play.Run("wait 5\nscreen\ntap btnFacebook\nwait 2\nscreen\ntap btnScoreloop\nwait 2\ntap friendInviteButtonEle\nwait 1\nscreen\nquit\n", data);
             s = Play.Screens(o);

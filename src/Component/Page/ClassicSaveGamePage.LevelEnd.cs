@@ -513,8 +513,8 @@ namespace Assets.Scripts.Component.Page
                     {
                         int x = fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
                         int y = fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
-                        // The index order here is newGridX then gridY, opposite to the i, j
-                        // rows-then-columns order used for the top row.
+                        // The index order here is newGridX then gridY, rows then columns, as
+                        // used for the top row.
                         if (ExsitBubble[x][y] != null)
                         {
                             FallList.Add(ExsitBubble[x][y]);

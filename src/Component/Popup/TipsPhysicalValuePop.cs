@@ -164,8 +164,8 @@ namespace Assets.Scripts.Component.Popup
                 return;
             }
 
-            // CurCoins is only set from CoinRefresh after a store balance change, not when the
-            // popup opens. This test can therefore lag behind PlayerData.Instance.Coins.
+            // CurCoins is set by the caller before Show (the coins left after the picks) and from
+            // CoinRefresh after a store balance change.
             if (CurCoins >= 100)
             {
                 PlayerData.Instance.Coins -= 100;
