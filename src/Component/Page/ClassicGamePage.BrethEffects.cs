@@ -33,7 +33,6 @@ namespace Assets.Scripts.Component.Page
                 // first index and "column" the second.
                 int gridx = newBubble.GetComponent<BubbleEle>().newGridX;
                 int gridy = newBubble.GetComponent<BubbleEle>().gridY;
-                int currIndex = index;
 
                 // The landed cell may be empty. The neighbours below are processed either way.
                 if (ExsitBubble[gridx][gridy] != null)

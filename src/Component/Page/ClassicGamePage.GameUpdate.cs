@@ -173,7 +173,6 @@ namespace Assets.Scripts.Component.Page
                 if (playerSprite == null && nextSprite == null)//创建当前泡泡
                 {
                     playerSprite = (GameObject)Instantiate(Res.GameObjects["Bubble"]);
-                    BubbleEle playerBubbleEle = playerSprite.GetComponent<BubbleEle>();
                     // A grid position of -1,-1 marks a bubble that is in the shooter and not on
                     // the board.
                     playerSprite.GetComponent<BubbleEle>().Initialize(-1, -1, currentKind,false, false, false);
@@ -214,7 +213,6 @@ namespace Assets.Scripts.Component.Page
                         Destroy(playerSprite.gameObject);
                         
                         playerSprite = (GameObject)Instantiate(Res.GameObjects["Bubble"]);
-                        BubbleEle playerBubbleEle = playerSprite.GetComponent<BubbleEle>();
                         playerSprite.GetComponent<BubbleEle>().Initialize(-1, -1, GetBubbleKind(), false, false, false);
                         batteryAndBubbleGo.gameObject.AddGo(playerSprite, "Bubble_Cur");
                         playerSprite.transform.localPosition = BubbleEle.curBublePosition;
@@ -243,7 +241,6 @@ namespace Assets.Scripts.Component.Page
                         Destroy(nextSprite.gameObject);
                        
                         nextSprite = (GameObject)Instantiate(Res.GameObjects["Bubble"]);
-                        BubbleEle nextBubbleEle = nextSprite.GetComponent<BubbleEle>();
                         
                         nextSprite.GetComponent<BubbleEle>().Initialize(-1, -1, GetBubbleKind(), false, false, false);
                         batteryAndBubbleGo.gameObject.AddGo(nextSprite, "Bubble_Sec");
@@ -269,7 +266,6 @@ namespace Assets.Scripts.Component.Page
                         Destroy(thirdSprite.gameObject);
 
                         thirdSprite = (GameObject)Instantiate(Res.GameObjects["Bubble"]);
-                        BubbleEle thirdBubbleEle = thirdSprite.GetComponent<BubbleEle>();
 
                         thirdSprite.GetComponent<BubbleEle>().Initialize(-1, -1, GetBubbleKind(), false, false, false);
                         batteryAndBubbleGo.gameObject.AddGo(thirdSprite, "Bubble_Thi");

@@ -28,7 +28,6 @@ namespace Assets.Scripts.Component.Page
                 // entries.
                 int xIndex = newBubble.GetComponent<BubbleEle>().newGridX;
                 int yIndex = newBubble.GetComponent<BubbleEle>().gridY;
-                int selectIndex = index;
                 // This is skipped when the landing slot is still empty in ExsitBubble. The
                 // neighbours are processed either way.
                 if (ExsitBubble[xIndex][yIndex] != null)

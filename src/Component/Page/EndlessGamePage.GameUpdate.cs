@@ -70,7 +70,6 @@ namespace Assets.Scripts.Component.Page
                 if (this.playerSprite == null && this.nextSprite == null)
                 {
                     this.playerSprite = (GameObject)UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]);
-                    BubbleEle component = this.playerSprite.GetComponent<BubbleEle>();
                     // The -1 grid coordinates mark this bubble as the shooter, not a board cell.
                     // The next and third previews use -2 and -3 the same way.
                     this.playerSprite.GetComponent<BubbleEle>().Initialize(-1, -1, this.currentKind, false, false, false);
@@ -100,7 +99,6 @@ namespace Assets.Scripts.Component.Page
                     if (this.is3BubbleSwap && this.thirdSprite == null)
                     {
                         this.thirdSprite = (GameObject)UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]);
-                        BubbleEle component2 = this.thirdSprite.GetComponent<BubbleEle>();
                         this.thirdSprite.GetComponent<BubbleEle>().Initialize(-3, -3, this.GetBubbleKind(), false, false, false);
                         this.gameContainer.gameObject.AddGo(this.thirdSprite, "Bubble_Thi", string.Empty);
                         this.thirdSprite.transform.localPosition = BubbleEle.thirdBublePosition;
@@ -129,7 +127,6 @@ namespace Assets.Scripts.Component.Page
                             this.thirdSprite.gameObject.SetActive(false);
                             UnityEngine.Object.Destroy(this.thirdSprite);
                             this.thirdSprite = (GameObject)UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]);
-                            BubbleEle component2 = this.thirdSprite.GetComponent<BubbleEle>();
                             this.thirdSprite.GetComponent<BubbleEle>().Initialize(-3, -3, this.nextKind, false, false, false);
                             this.gameContainer.gameObject.AddGo(this.thirdSprite, "Bubble_Thi", string.Empty);
                             this.thirdSprite.transform.localPosition = BubbleEle.thirdBublePosition;
