@@ -27,11 +27,11 @@ namespace Assets.Scripts.Component.Element
             for (int i = 0; i <= n; i++)
             {
                 UI2DSprite arrowsSprite = containerGo.AddUISprite("Item", "choose_bg", "arrows", 10, new Vector2(0f, 0f), false);
-                arrowsSprite.gameObject.transform.localPosition = BezierHelper.Bezier(points, (float)i / (float)n);
+                arrowsSprite.gameObject.transform.localPosition = BezierHelper.Bezier(points, (float)i / n);
                 // The slope is taken as radians; subtracting PI/2 turns an upward-pointing sprite
                 // to face along the curve, then the sum is converted to degrees for the Z
                 // rotation.
-                arrowsSprite.gameObject.transform.localEulerAngles = new Vector3(0, 0, (BezierHelper.BezierSlope(points, (float)i / (float)n) - Mathf.PI / 2) * Mathf.Rad2Deg);
+                arrowsSprite.gameObject.transform.localEulerAngles = new Vector3(0, 0, (BezierHelper.BezierSlope(points, (float)i / n) - Mathf.PI / 2) * Mathf.Rad2Deg);
             }
             points = new List<Vector2>();
             points.Add(new Vector2(-35, 220));
@@ -42,8 +42,8 @@ namespace Assets.Scripts.Component.Element
             for (int i = 0; i <= n; i++)
             {
                 UI2DSprite arrowsSprite = containerGo.AddUISprite("Item", "choose_bg", "arrows", 10, new Vector2(0f, 0f), false);
-                arrowsSprite.gameObject.transform.localPosition = BezierHelper.Bezier(points, (float)i / (float)n);
-                arrowsSprite.gameObject.transform.localEulerAngles = new Vector3(0, 0, (BezierHelper.BezierSlope(points, (float)i / (float)n) - Mathf.PI / 2) * Mathf.Rad2Deg);
+                arrowsSprite.gameObject.transform.localPosition = BezierHelper.Bezier(points, (float)i / n);
+                arrowsSprite.gameObject.transform.localEulerAngles = new Vector3(0, 0, (BezierHelper.BezierSlope(points, (float)i / n) - Mathf.PI / 2) * Mathf.Rad2Deg);
             }
         }
 

@@ -62,13 +62,13 @@ public class PropUpEle : MonoBehaviour
         propGo = Extension.AddGo(gameObject, "PropUp", string.Empty);
 
         UI2DSprite itemContainer = Extension.AddUISprite(propGo, "UISprite",null,2,Vector2.zero);
-        itemContainer.GetComponent<UIWidget>().width = (int)140;
-        itemContainer.GetComponent<UIWidget>().height = (int)140;
+        itemContainer.GetComponent<UIWidget>().width = 140;
+        itemContainer.GetComponent<UIWidget>().height = 140;
         itemContainer.gameObject.AddComponent<UIDragScrollView>().AddCollider();
 
         btnGo = Extension.AddGo(propGo, "btnGo", string.Empty);
         btnEle = btnGo.AddComponent<ButtonEle>();
-        btnEle.Initialize((int)4, Vector2.zero, Res.SpriteGet("Protack", "kuang_lock"), null, null);
+        btnEle.Initialize(4, Vector2.zero, Res.SpriteGet("Protack", "kuang_lock"), null, null);
         btnEle.IsPlaySound = false;
         btnEle.OnRelease += OnBtnRelease;
         btnEle._backSprite.gameObject.AddComponent<UIDragScrollView>();

@@ -56,8 +56,8 @@ public class RoleEle : MonoBehaviour {
 	public void Initialize(Sprite sprite ,string text){
 		//GameObject
 		containerSprite = Extension.AddUISprite(gameObject, "ItemContainer",null, 1, Vector2.zero);
-		containerSprite.GetComponent<UIWidget> ().width = (int)480;
-		containerSprite.GetComponent<UIWidget> ().height = (int)180;
+		containerSprite.GetComponent<UIWidget> ().width = 480;
+		containerSprite.GetComponent<UIWidget> ().height = 180;
         containerSprite.gameObject.AddComponent<UIDragScrollView>().AddCollider();
         
         roleSprite = Extension.AddUISprite(containerSprite.gameObject, "roleSprite", sprite, 0, new Vector2(-148, 0));
@@ -104,14 +104,14 @@ public class RoleEle : MonoBehaviour {
         }
 
         btnSelectEle = Extension.AddGo(containerSprite.gameObject, "btnSelectEle",string.Empty).AddComponent<ButtonEle>();
-        btnSelectEle.Initialize((int)2, new Vector2(191, 0), Res.SpriteGet("settingscreen", "btn_chose"), null, null, true);
+        btnSelectEle.Initialize(2, new Vector2(191, 0), Res.SpriteGet("settingscreen", "btn_chose"), null, null, true);
         btnSelectEle._backSprite.GetComponent<BoxCollider2D>().size = new Vector2(80, 80);
         btnSelectEle.OnPress += OnBtnSelectPress;
         btnSelectEle.OnDragOut += OnBtnSelectDragOut;
         btnSelectEle.OnRelease += OnBtnSelectRelease;
 
         btnUnlockEle = Extension.AddGo(containerSprite.gameObject, "btnUnlockEle", string.Empty).AddComponent<ButtonEle>();
-        btnUnlockEle.Initialize((int)2, new Vector2(191, 0), Res.SpriteGet("BatteryAndRole","unlock_btn"), null, null, true);
+        btnUnlockEle.Initialize(2, new Vector2(191, 0), Res.SpriteGet("BatteryAndRole","unlock_btn"), null, null, true);
         btnUnlockEle.OnPress += OnBtnUnlockPress;
         btnUnlockEle.OnDragOut += OnBtnUnlockDragOut;
         btnUnlockEle.OnRelease += OnBtnUnlockRelease;

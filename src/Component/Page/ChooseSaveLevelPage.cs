@@ -68,7 +68,7 @@ namespace Assets.Scripts.Component.Page
                 item2.GetComponent<UIWidget>().width = 480;
                 item2.GetComponent<UIWidget>().height = 1244;
                 item2.gameObject.AddComponent<UIDragScrollView>().AddCollider<UIDragScrollView>();
-                curItemPosition += new Vector2(0f, (float) item2.height);
+                curItemPosition += new Vector2(0f, item2.height);
                 curItemPosition -= new Vector2(0f, 80f);
             }
             // The 40 hand-placed positions for one map segment; the level path follows the

@@ -1773,7 +1773,7 @@ namespace Assets.Scripts.Component.Page
                     {
                         ClassicGameConfig.LevelUp = true;
                     }
-                    else if ((int)roleType == 0 && RemoveList.Count == 0 && FallList.Count == 0 &&
+                    else if (roleType == RoleType.Reindeer && RemoveList.Count == 0 && FallList.Count == 0 &&
                              isFireForbiddenByRole == false)
                     {
                         int currnetBubble = 0;

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Component.Page
 			++PlayerData.Instance.Coins;
 			this.moneyEle.tarNumber = PlayerData.Instance.Coins;
 
-			AeTracker.GetCurrency(((VirtualItem)StoreData.COIN_CURRENCY).Name, 1, PlayerData.Instance.Coins, CurSceneData.SceneName + "GetCoins");
+			AeTracker.GetCurrency(StoreData.COIN_CURRENCY.Name, 1, PlayerData.Instance.Coins, CurSceneData.SceneName + "GetCoins");
 
 			GameRoot.Instance.DataSave("PlayerData");
 			var scoreUp = this.frontContainer.gameObject.AddGo("GetCoinUp").AddComponent<ScoreUpEle>();
@@ -137,7 +137,7 @@ namespace Assets.Scripts.Component.Page
 					var val = 100 * ClassicGameConfig.useSaveTime;
 					PlayerData.Instance.Coins -= val;
 
-					AeTracker.ConsumeCurrency(((VirtualItem)StoreData.COIN_CURRENCY).Name, val, PlayerData.Instance.Coins, CurSceneData.SceneName + "Saveme");
+					AeTracker.ConsumeCurrency(StoreData.COIN_CURRENCY.Name, val, PlayerData.Instance.Coins, CurSceneData.SceneName + "Saveme");
 
 					this.moneyEle.tarNumber = PlayerData.Instance.Coins;
 					ClassicGameConfig.useSaveTime *= 2;

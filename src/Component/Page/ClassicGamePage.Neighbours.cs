@@ -243,7 +243,7 @@ namespace Assets.Scripts.Component.Page
                         short newGridX2 = (short)gameObject.GetComponent<BubbleEle>().newGridX;
                         short gridY2 = (short)gameObject.GetComponent<BubbleEle>().gridY;
                         OrderIndex++;
-                        GetSameKindNeighbors(SameKindNeighbors, (int)newGridX2, (int)gridY2, gameObject.GetComponent<BubbleEle>().kind, OrderIndex);
+                        GetSameKindNeighbors(SameKindNeighbors, newGridX2, gridY2, gameObject.GetComponent<BubbleEle>().kind, OrderIndex);
                     }
                     else if (gameObject.GetComponent<BubbleEle>().kind == BubbleKind.Special)
                     {
@@ -252,7 +252,7 @@ namespace Assets.Scripts.Component.Page
                         short newGridX3 = (short)gameObject.GetComponent<BubbleEle>().newGridX;
                         short gridY3 = (short)gameObject.GetComponent<BubbleEle>().gridY;
                         num++;
-                        GetSameKindNeighbors(SameKindNeighbors, (int)newGridX3, (int)gridY3, Kind, num);
+                        GetSameKindNeighbors(SameKindNeighbors, newGridX3, gridY3, Kind, num);
                     }
                 }
             }
@@ -467,17 +467,17 @@ namespace Assets.Scripts.Component.Page
                 // that minus offsetDis, so a plain bubble stops at x = 218 - offsetDis.
                 int num = (checkBubble.GetComponent<BubbleEle>().kind != BubbleKind.Bomb) ? 44 : 48;
                 Vector3 nextMoveLocalPosition = checkBubble.GetComponent<BubbleEle>().GetNextMoveLocalPosition();
-                if (nextMoveLocalPosition.x > (float)(240 - num / 2) - offsetDis)
+                if (nextMoveLocalPosition.x > 240 - num / 2 - offsetDis)
                 {
                     // The bubble is pulled back onto the wall and the overshoot is carried into y
                     // through tan(angle). pi minus the angle mirrors the horizontal direction.
-                    checkBubble.transform.localPosition = new Vector2((float)(240 - num / 2) - offsetDis, nextMoveLocalPosition.y - (nextMoveLocalPosition.x - ((float)(240 - num / 2) - offsetDis)) * Mathf.Tan(angle));
-                    checkBubble.GetComponent<BubbleEle>().MoveAngle = Mathf.Abs(3.14159274f - checkBubble.GetComponent<BubbleEle>().MoveAngle);
+                    checkBubble.transform.localPosition = new Vector2(240 - num / 2 - offsetDis, nextMoveLocalPosition.y - (nextMoveLocalPosition.x - (240 - num / 2 - offsetDis)) * Mathf.Tan(angle));
+                    checkBubble.GetComponent<BubbleEle>().MoveAngle = Mathf.Abs(Mathf.PI - checkBubble.GetComponent<BubbleEle>().MoveAngle);
                 }
-                else if (nextMoveLocalPosition.x < (float)(-240 + num / 2) + offsetDis)
+                else if (nextMoveLocalPosition.x < -240 + num / 2 + offsetDis)
                 {
-                    checkBubble.transform.localPosition = new Vector2((float)(-240 + num / 2) + offsetDis, nextMoveLocalPosition.y - ((float)(-240 + num / 2) + offsetDis - nextMoveLocalPosition.x) * Mathf.Tan(angle));
-                    checkBubble.GetComponent<BubbleEle>().MoveAngle = Mathf.Abs(3.14159274f - checkBubble.GetComponent<BubbleEle>().MoveAngle);
+                    checkBubble.transform.localPosition = new Vector2(-240 + num / 2 + offsetDis, nextMoveLocalPosition.y - (-240 + num / 2 + offsetDis - nextMoveLocalPosition.x) * Mathf.Tan(angle));
+                    checkBubble.GetComponent<BubbleEle>().MoveAngle = Mathf.Abs(Mathf.PI - checkBubble.GetComponent<BubbleEle>().MoveAngle);
                 }
             }
         }
@@ -511,7 +511,7 @@ namespace Assets.Scripts.Component.Page
             {
                 // Top-row column centres are at x = -197 + 44*i, so column 0 is at -197 and column
                 // 9 at 199. Only x is compared.
-                array[i] = Vector2.Distance(new Vector2((float)(-197 + i * 44), 0f), new Vector2(localPositionNext.x, 0f));
+                array[i] = Vector2.Distance(new Vector2(-197 + i * 44, 0f), new Vector2(localPositionNext.x, 0f));
             }
             int num = -1;
             float num2 = 0f;

@@ -301,7 +301,7 @@ namespace Assets.Scripts.Component.Page
             // Scene type 0 picks sprites numbered by scene serial, and the "next" layers always
             // use the scene 2 art. Other types build the names from sceneType and use the
             // Christmas music.
-            if ((int)sceneType == 0)
+            if (sceneType == SceneType.Default)
             {
                 bgnext.sprite2D = Res.SpriteGet("Background", "Scene_2_1");
                 bg.sprite2D = Res.SpriteGet("Background", string.Format("Scene_{0}_1", CurSceneData.SceneSerial));

@@ -1842,17 +1842,17 @@ namespace Assets.Scripts.Component.Page
 			// 750 fills ≈ 0.833, and 900 or more fills 1.
 			if (SaveGameConfig.gameState == GameState.Playing)
 			{
-				if ((float)this.CurSceneLevelData.Score <= this.totalBubbleScore * this.starRate[0])
+				if (this.CurSceneLevelData.Score <= this.totalBubbleScore * this.starRate[0])
 				{
-					this.scoreStarProcessEle.SetFillAmount((float)this.CurSceneLevelData.Score / (this.totalBubbleScore * this.starRate[0]) * 0.33333334f);
+					this.scoreStarProcessEle.SetFillAmount(this.CurSceneLevelData.Score / (this.totalBubbleScore * this.starRate[0]) * 0.33333334f);
 				}
-				else if ((float)this.CurSceneLevelData.Score <= this.totalBubbleScore * this.starRate[1])
+				else if (this.CurSceneLevelData.Score <= this.totalBubbleScore * this.starRate[1])
 				{
-					this.scoreStarProcessEle.SetFillAmount(((float)this.CurSceneLevelData.Score - this.totalBubbleScore * this.starRate[0]) / (this.totalBubbleScore * (this.starRate[1] - this.starRate[0])) * 0.33333334f + 0.33333334f);
+					this.scoreStarProcessEle.SetFillAmount((this.CurSceneLevelData.Score - this.totalBubbleScore * this.starRate[0]) / (this.totalBubbleScore * (this.starRate[1] - this.starRate[0])) * 0.33333334f + 0.33333334f);
 				}
-				else if ((float)this.CurSceneLevelData.Score < this.totalBubbleScore * this.starRate[2])
+				else if (this.CurSceneLevelData.Score < this.totalBubbleScore * this.starRate[2])
 				{
-					this.scoreStarProcessEle.SetFillAmount(((float)this.CurSceneLevelData.Score - this.totalBubbleScore * this.starRate[1]) / (this.totalBubbleScore * (this.starRate[2] - this.starRate[1])) * 0.33333334f + 0.6666667f);
+					this.scoreStarProcessEle.SetFillAmount((this.CurSceneLevelData.Score - this.totalBubbleScore * this.starRate[1]) / (this.totalBubbleScore * (this.starRate[2] - this.starRate[1])) * 0.33333334f + 0.6666667f);
 				}
 				else
 				{
@@ -1860,7 +1860,7 @@ namespace Assets.Scripts.Component.Page
 				}
 				// The star bursts are an else-if chain, so at most one starts per frame. A score
 				// that jumps past two thresholds shows the second burst on the next frame.
-				if ((float)this.CurSceneLevelData.Score >= this.totalBubbleScore * this.starRate[0] && !this.starEffect[0])
+				if (this.CurSceneLevelData.Score >= this.totalBubbleScore * this.starRate[0] && !this.starEffect[0])
 				{
 					this.starEffect[0] = true;
 					List<Sprite> starSprites = new List<Sprite>();
@@ -1872,7 +1872,7 @@ namespace Assets.Scripts.Component.Page
 					starParticles.Initialize(ParticleEleContainerData.ParticleEleContainerDatas["ScoreStar"], starSprites);
 					starParticles.AddParticles(new Vector2(0f, 0f), true);
 				}
-				else if ((float)this.CurSceneLevelData.Score >= this.totalBubbleScore * this.starRate[1] && !this.starEffect[1])
+				else if (this.CurSceneLevelData.Score >= this.totalBubbleScore * this.starRate[1] && !this.starEffect[1])
 				{
 					this.starEffect[1] = true;
 					List<Sprite> starSprites = new List<Sprite>();

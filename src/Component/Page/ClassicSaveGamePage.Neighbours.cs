@@ -210,12 +210,12 @@ namespace Assets.Scripts.Component.Page {
 			// about 38.1 up or down.
 			Vector2[] nearPos =new Vector2[6];
 			
-			nearPos[0] = new Vector2( bubblePos.x - Radius*2 * Mathf.Cos((float)Mathf.PI/3),bubblePos.y + Radius*2 * Mathf.Sin((float)Mathf.PI/3));
-			nearPos[1] = new Vector2( bubblePos.x + Radius*2 * Mathf.Cos((float)Mathf.PI/3),bubblePos.y + Radius*2 * Mathf.Sin((float)Mathf.PI/3));
+			nearPos[0] = new Vector2( bubblePos.x - Radius*2 * Mathf.Cos(Mathf.PI/3),bubblePos.y + Radius*2 * Mathf.Sin(Mathf.PI/3));
+			nearPos[1] = new Vector2( bubblePos.x + Radius*2 * Mathf.Cos(Mathf.PI/3),bubblePos.y + Radius*2 * Mathf.Sin(Mathf.PI/3));
 			nearPos[2] = new Vector2( bubblePos.x - Radius*2,bubblePos.y);
 			nearPos[3] = new Vector2( bubblePos.x + Radius*2,bubblePos.y);
-			nearPos[4] = new Vector2( bubblePos.x - Radius*2 * Mathf.Cos((float)Mathf.PI/3),bubblePos.y - Radius*2 * Mathf.Sin((float)Mathf.PI/3));
-			nearPos[5] = new Vector2( bubblePos.x + Radius*2 * Mathf.Cos((float)Mathf.PI/3),bubblePos.y - Radius*2 * Mathf.Sin((float)Mathf.PI/3));
+			nearPos[4] = new Vector2( bubblePos.x - Radius*2 * Mathf.Cos(Mathf.PI/3),bubblePos.y - Radius*2 * Mathf.Sin(Mathf.PI/3));
+			nearPos[5] = new Vector2( bubblePos.x + Radius*2 * Mathf.Cos(Mathf.PI/3),bubblePos.y - Radius*2 * Mathf.Sin(Mathf.PI/3));
 			
 			return nearPos;
 		}

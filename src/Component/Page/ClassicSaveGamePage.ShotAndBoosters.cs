@@ -25,7 +25,7 @@ namespace Assets.Scripts.Component.Page
             {
                 shootBtnGo.gameObject.SetActive(true);
             };
-			if ((int)sceneType == 0)
+			if (sceneType == SceneType.Default)
 			{
 				int savemeIndex = 1;
 				// Backdrops cycle every 40 levels in blocks of 10. For example, level 57 gives
@@ -90,7 +90,7 @@ namespace Assets.Scripts.Component.Page
 
 			// Character perks are applied before the carried boosters, so a booster can only add
 			// to them, never clear them.
-			switch((RoleType)roleType)
+			switch(roleType)
             {
             case RoleType.Roundy:
                 break;

@@ -79,7 +79,7 @@ namespace Assets.Scripts.Component.Popup
             base.Initialize();
             // The mask covers the whole manual UI resolution at 70% black so the game behind is
             // dimmed.
-            UI2DSprite maskSprite = Extension.AddUISprite(base.gameObject, "bgMask", "TRoot", "white10_10", 0, Vector2.zero, new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            UI2DSprite maskSprite = Extension.AddUISprite(base.gameObject, "bgMask", "TRoot", "white10_10", 0, Vector2.zero, new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
             maskSprite.color = new Color(0f, 0f, 0f, 0.7f);
             UI2DSprite bgSprite = Extension.AddUISprite(base.gameObject, "bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(428f, 308f), false);
             bgSprite.transform.localPosition = new Vector3(0f, 69f, 0f);
@@ -192,7 +192,7 @@ namespace Assets.Scripts.Component.Popup
             // ones, which is why it loops to a fixed 11.
             for (int i = 0; i <= this.maxIndex; i++)
             {
-                UI2DSprite dot = Extension.AddUISprite(this.dotGo, "dot" + i, this.dotUnselectSprite, 4, dotStart + new Vector2((float) (16 * i), 0f));
+                UI2DSprite dot = Extension.AddUISprite(this.dotGo, "dot" + i, this.dotUnselectSprite, 4, dotStart + new Vector2(16 * i, 0f));
                 this.dotList.Add(dot.gameObject);
             }
             // The static EasyTouch event holds this handler for as long as the popup lives.
@@ -284,7 +284,7 @@ namespace Assets.Scripts.Component.Popup
                 for (int i = 0; i <= 11; i++)
                 {
                     UnityEngine.GameObject dot = this.dotList[i];
-                    dot.transform.localPosition = dotStart + new Vector2((float) (16 * i), 0f);
+                    dot.transform.localPosition = dotStart + new Vector2(16 * i, 0f);
                     dot.SetActive(i <= this.maxIndex);
                 }
                 this.RefreshDotStatus();

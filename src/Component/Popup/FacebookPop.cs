@@ -52,7 +52,7 @@ namespace Assets.Scripts.Component.Popup
 
         public void Intial()
         {
-            UI2DSprite maskSprite = Extension.AddUISprite(base.gameObject, "bgMask", "TRoot", "white10_10", 0, Vector2.zero, new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            UI2DSprite maskSprite = Extension.AddUISprite(base.gameObject, "bgMask", "TRoot", "white10_10", 0, Vector2.zero, new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
             maskSprite.color = new Color(0f, 0f, 0f, 0.7f);
             Extension.AddClickTrigger<UI2DSprite>(maskSprite, new EventDelegate());
             this.bg = Extension.AddUISprite(base.gameObject, "bg", "TRoot", "bg_fb", 1, new Vector2(0f, 41f), false);

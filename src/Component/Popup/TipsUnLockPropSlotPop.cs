@@ -59,7 +59,7 @@ namespace Assets.Scripts.Component.Popup
             this.BuyMoreContainer = this.Container.AddGo("BuyMore", string.Empty);
             // The mask is sized to the root's manual resolution, so the whole design area stays
             // covered behind the dialog.
-            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
             sprite.color = new Color(0f, 0f, 0f, 0.5f);
             // An empty click handler lets the mask take taps, so widgets behind the dialog cannot
             // be pressed.

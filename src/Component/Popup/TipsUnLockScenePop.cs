@@ -46,7 +46,7 @@ namespace Assets.Scripts.Component.Popup
         public void IntialBuyMore()
         {
             this.BuyMoreContainer = this.Container.AddGo("BuyMore", string.Empty);
-            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2((float) UIRoot.list[0].manualWidth, (float) UIRoot.list[0].manualHeight), false);
+            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
             sprite.color = new Color(0f, 0f, 0f, 0.5f);
             sprite.AddClickTrigger<UI2DSprite>(new EventDelegate());
             UI2DSprite sprite2 = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
