@@ -166,22 +166,22 @@ namespace Assets.Scripts.Component.Page
         public List<GameObject> GetSameKindNeighbors(GameObject ABobbleSprite)
         {
             // The value read here is replaced inside the loop before it is used.
-            GameObject gameObject = ExsitBubble[ABobbleSprite.GetComponent<BubbleEle>().newGridX][ABobbleSprite.GetComponent<BubbleEle>().gridY];
+            GameObject bubble = ExsitBubble[ABobbleSprite.GetComponent<BubbleEle>().newGridX][ABobbleSprite.GetComponent<BubbleEle>().gridY];
             List<GameObject> list = new List<GameObject>();
             for (int i = 0; i < GRID_Y_SIZE; i++)
             {
                 for (int j = 0; j < GRID_X_SIZE; j++)
                 {
-                    gameObject = ExsitBubble[i][j];
-                    if (gameObject != null)
+                    bubble = ExsitBubble[i][j];
+                    if (bubble != null)
                     {
                         // Clears the visited marks left by an earlier search, then marks the start
                         // cell so the flood fill never adds it twice.
-                        gameObject.GetComponent<BubbleEle>().destroyChecked = false;
+                        bubble.GetComponent<BubbleEle>().destroyChecked = false;
                         if (i == ABobbleSprite.GetComponent<BubbleEle>().newGridX && j == ABobbleSprite.GetComponent<BubbleEle>().gridY)
                         {
-                            gameObject.GetComponent<BubbleEle>().destroyChecked = true;
-                            list.Add(gameObject);
+                            bubble.GetComponent<BubbleEle>().destroyChecked = true;
+                            list.Add(bubble);
                         }
                     }
                 }
@@ -196,20 +196,20 @@ namespace Assets.Scripts.Component.Page
         /// </summary>
         private List<GameObject> GetSameKindNeighbors(GameObject ABobbleSprite, BubbleKind kind)
         {
-            GameObject gameObject = ExsitBubble[ABobbleSprite.GetComponent<BubbleEle>().newGridX][ABobbleSprite.GetComponent<BubbleEle>().gridY];
+            GameObject bubble = ExsitBubble[ABobbleSprite.GetComponent<BubbleEle>().newGridX][ABobbleSprite.GetComponent<BubbleEle>().gridY];
             List<GameObject> list = new List<GameObject>();
             for (int i = 0; i < GRID_Y_SIZE; i++)
             {
                 for (int j = 0; j < GRID_X_SIZE; j++)
                 {
-                    gameObject = ExsitBubble[i][j];
-                    if (gameObject != null)
+                    bubble = ExsitBubble[i][j];
+                    if (bubble != null)
                     {
-                        gameObject.GetComponent<BubbleEle>().destroyChecked = false;
+                        bubble.GetComponent<BubbleEle>().destroyChecked = false;
                         if (i == ABobbleSprite.GetComponent<BubbleEle>().newGridX && j == ABobbleSprite.GetComponent<BubbleEle>().gridY)
                         {
-                            gameObject.GetComponent<BubbleEle>().destroyChecked = true;
-                            list.Add(gameObject);
+                            bubble.GetComponent<BubbleEle>().destroyChecked = true;
+                            list.Add(bubble);
                         }
                     }
                 }
@@ -224,35 +224,35 @@ namespace Assets.Scripts.Component.Page
         {
             // Special bubbles advance their own counter, so their order index does not push up the
             // depth given to same-colour matches.
-            int num = OrderIndex;
+            int specialIndex = OrderIndex;
             List<GameObject> neighbors = GetNeighbors(newGridX, gridY);
             for (int i = 0; i < neighbors.Count; i++)
             {
-                GameObject gameObject = neighbors[i];
-                if (gameObject != null && !gameObject.GetComponent<BubbleEle>().destroyChecked)
+                GameObject neighbor = neighbors[i];
+                if (neighbor != null && !neighbor.GetComponent<BubbleEle>().destroyChecked)
                 {
                     // Marked as visited before the kind test, so a bubble of another colour is
                     // checked once and then skipped.
-                    gameObject.GetComponent<BubbleEle>().destroyChecked = true;
-                    if (gameObject.GetComponent<BubbleEle>().kind == Kind)
+                    neighbor.GetComponent<BubbleEle>().destroyChecked = true;
+                    if (neighbor.GetComponent<BubbleEle>().kind == Kind)
                     {
                         // orderIndex records how far the bubble lies from the start in the fill,
                         // so callers can act on bubbles in a wave order.
-                        gameObject.GetComponent<BubbleEle>().orderIndex = OrderIndex;
-                        SameKindNeighbors.Add(gameObject);
-                        short newGridX2 = (short)gameObject.GetComponent<BubbleEle>().newGridX;
-                        short gridY2 = (short)gameObject.GetComponent<BubbleEle>().gridY;
+                        neighbor.GetComponent<BubbleEle>().orderIndex = OrderIndex;
+                        SameKindNeighbors.Add(neighbor);
+                        short neighborGridX = (short)neighbor.GetComponent<BubbleEle>().newGridX;
+                        short neighborGridY = (short)neighbor.GetComponent<BubbleEle>().gridY;
                         OrderIndex++;
-                        GetSameKindNeighbors(SameKindNeighbors, newGridX2, gridY2, gameObject.GetComponent<BubbleEle>().kind, OrderIndex);
+                        GetSameKindNeighbors(SameKindNeighbors, neighborGridX, neighborGridY, neighbor.GetComponent<BubbleEle>().kind, OrderIndex);
                     }
-                    else if (gameObject.GetComponent<BubbleEle>().kind == BubbleKind.Special)
+                    else if (neighbor.GetComponent<BubbleEle>().kind == BubbleKind.Special)
                     {
-                        gameObject.GetComponent<BubbleEle>().orderIndex = OrderIndex;
-                        SameKindNeighbors.Add(gameObject);
-                        short newGridX3 = (short)gameObject.GetComponent<BubbleEle>().newGridX;
-                        short gridY3 = (short)gameObject.GetComponent<BubbleEle>().gridY;
-                        num++;
-                        GetSameKindNeighbors(SameKindNeighbors, newGridX3, gridY3, Kind, num);
+                        neighbor.GetComponent<BubbleEle>().orderIndex = OrderIndex;
+                        SameKindNeighbors.Add(neighbor);
+                        short neighborGridX = (short)neighbor.GetComponent<BubbleEle>().newGridX;
+                        short neighborGridY = (short)neighbor.GetComponent<BubbleEle>().gridY;
+                        specialIndex++;
+                        GetSameKindNeighbors(SameKindNeighbors, neighborGridX, neighborGridY, Kind, specialIndex);
                     }
                 }
             }
@@ -339,14 +339,14 @@ namespace Assets.Scripts.Component.Page
         /// </summary>
         private Vector2[] getNearPos(Vector2 bubblePos)
         {
-            Vector2[] array = new Vector2[6];
-            array[0] = new Vector2(bubblePos.x - Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y + Radius * 2f * Mathf.Sin(1.0471976f));
-            array[1] = new Vector2(bubblePos.x + Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y + Radius * 2f * Mathf.Sin(1.0471976f));
-            array[2] = new Vector2(bubblePos.x - Radius * 2f, bubblePos.y);
-            array[3] = new Vector2(bubblePos.x + Radius * 2f, bubblePos.y);
-            array[4] = new Vector2(bubblePos.x - Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y - Radius * 2f * Mathf.Sin(1.0471976f));
-            array[5] = new Vector2(bubblePos.x + Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y - Radius * 2f * Mathf.Sin(1.0471976f));
-            return array;
+            Vector2[] nearPos = new Vector2[6];
+            nearPos[0] = new Vector2(bubblePos.x - Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y + Radius * 2f * Mathf.Sin(1.0471976f));
+            nearPos[1] = new Vector2(bubblePos.x + Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y + Radius * 2f * Mathf.Sin(1.0471976f));
+            nearPos[2] = new Vector2(bubblePos.x - Radius * 2f, bubblePos.y);
+            nearPos[3] = new Vector2(bubblePos.x + Radius * 2f, bubblePos.y);
+            nearPos[4] = new Vector2(bubblePos.x - Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y - Radius * 2f * Mathf.Sin(1.0471976f));
+            nearPos[5] = new Vector2(bubblePos.x + Radius * 2f * Mathf.Cos(1.0471976f), bubblePos.y - Radius * 2f * Mathf.Sin(1.0471976f));
+            return nearPos;
         }
         /// <summary>
         /// Returns the slot index around collBubble, using the order from getNearPos, that is
@@ -354,24 +354,24 @@ namespace Assets.Scripts.Component.Page
         /// </summary>
         private int Correctionbits(BubbleEle shootBubble, BubbleEle collBubble)
         {
-            float[] array = new float[6];
-            Vector2[] array2 = getNearPos(collBubble.transform.localPosition);
-            for (int i = 0; i < array.Length; i++)
+            float[] distance = new float[6];
+            Vector2[] nearPos = getNearPos(collBubble.transform.localPosition);
+            for (int i = 0; i < distance.Length; i++)
             {
-                array[i] = Vector2.Distance(shootBubble.transform.localPosition, array2[i]);
+                distance[i] = Vector2.Distance(shootBubble.transform.localPosition, nearPos[i]);
             }
             int index = -1;
-            float num = 0f;
-            for (int j = 0; j < array.Length; j++)
+            float minDistance = 0f;
+            for (int j = 0; j < distance.Length; j++)
             {
                 if (j == 0)
                 {
                     index = 0;
-                    num = array[0];
+                    minDistance = distance[0];
                 }
-                else if (array[j] < num)
+                else if (distance[j] < minDistance)
                 {
-                    num = array[j];
+                    minDistance = distance[j];
                     index = j;
                 }
             }
@@ -408,10 +408,10 @@ namespace Assets.Scripts.Component.Page
             {
                 for (int j = 0; j < GRID_X_SIZE; j++)
                 {
-                    GameObject gameObject = ExsitBubble[i][j];
-                    if (gameObject != null)
+                    GameObject bubble = ExsitBubble[i][j];
+                    if (bubble != null)
                     {
-                        gameObject.GetComponent<BubbleEle>().fallChecked = false;
+                        bubble.GetComponent<BubbleEle>().fallChecked = false;
                     }
                 }
             }
@@ -429,10 +429,10 @@ namespace Assets.Scripts.Component.Page
             {
                 for (int m = 0; m < GRID_X_SIZE; m++)
                 {
-                    GameObject gameObject2 = ExsitBubble[l][m];
-                    if (gameObject2 != null && !gameObject2.GetComponent<BubbleEle>().fallChecked)
+                    GameObject bubble = ExsitBubble[l][m];
+                    if (bubble != null && !bubble.GetComponent<BubbleEle>().fallChecked)
                     {
-                        list.Add(gameObject2);
+                        list.Add(bubble);
                     }
                 }
             }
@@ -443,14 +443,14 @@ namespace Assets.Scripts.Component.Page
             List<GameObject> neighbors = GetNeighbors(newGridX, gridY);
             for (int i = 0; i < neighbors.Count; i++)
             {
-                GameObject gameObject = neighbors[i];
+                GameObject neighbor = neighbors[i];
                 // GetNeighbors only returns cells that hold a bubble, so the component is always
                 // present here.
-                BubbleEle component = gameObject.GetComponent<BubbleEle>();
-                if (!component.fallChecked)
+                BubbleEle neighborEle = neighbor.GetComponent<BubbleEle>();
+                if (!neighborEle.fallChecked)
                 {
-                    component.fallChecked = true;
-                    FallCheck(component.newGridX, component.gridY);
+                    neighborEle.fallChecked = true;
+                    FallCheck(neighborEle.newGridX, neighborEle.gridY);
                 }
             }
         }
@@ -465,18 +465,18 @@ namespace Assets.Scripts.Component.Page
                 }
                 // 44 is the bubble diameter and 48 the bomb's. The wall limit is 240 minus half of
                 // that minus offsetDis, so a plain bubble stops at x = 218 - offsetDis.
-                int num = (checkBubble.GetComponent<BubbleEle>().kind != BubbleKind.Bomb) ? 44 : 48;
+                int diameter = (checkBubble.GetComponent<BubbleEle>().kind != BubbleKind.Bomb) ? 44 : 48;
                 Vector3 nextMoveLocalPosition = checkBubble.GetComponent<BubbleEle>().GetNextMoveLocalPosition();
-                if (nextMoveLocalPosition.x > 240 - num / 2 - offsetDis)
+                if (nextMoveLocalPosition.x > 240 - diameter / 2 - offsetDis)
                 {
                     // The bubble is pulled back onto the wall and the overshoot is carried into y
                     // through tan(angle). pi minus the angle mirrors the horizontal direction.
-                    checkBubble.transform.localPosition = new Vector2(240 - num / 2 - offsetDis, nextMoveLocalPosition.y - (nextMoveLocalPosition.x - (240 - num / 2 - offsetDis)) * Mathf.Tan(angle));
+                    checkBubble.transform.localPosition = new Vector2(240 - diameter / 2 - offsetDis, nextMoveLocalPosition.y - (nextMoveLocalPosition.x - (240 - diameter / 2 - offsetDis)) * Mathf.Tan(angle));
                     checkBubble.GetComponent<BubbleEle>().MoveAngle = Mathf.Abs(Mathf.PI - checkBubble.GetComponent<BubbleEle>().MoveAngle);
                 }
-                else if (nextMoveLocalPosition.x < -240 + num / 2 + offsetDis)
+                else if (nextMoveLocalPosition.x < -240 + diameter / 2 + offsetDis)
                 {
-                    checkBubble.transform.localPosition = new Vector2(-240 + num / 2 + offsetDis, nextMoveLocalPosition.y - (-240 + num / 2 + offsetDis - nextMoveLocalPosition.x) * Mathf.Tan(angle));
+                    checkBubble.transform.localPosition = new Vector2(-240 + diameter / 2 + offsetDis, nextMoveLocalPosition.y - (-240 + diameter / 2 + offsetDis - nextMoveLocalPosition.x) * Mathf.Tan(angle));
                     checkBubble.GetComponent<BubbleEle>().MoveAngle = Mathf.Abs(Mathf.PI - checkBubble.GetComponent<BubbleEle>().MoveAngle);
                 }
             }
@@ -492,13 +492,13 @@ namespace Assets.Scripts.Component.Page
             localPositionNext = Vector3.zero;
             for (int i = 0; i < ExistSprite.Count; i++)
             {
-                GameObject gameObject = ExistSprite[i];
+                GameObject bubble = ExistSprite[i];
                 localPositionNext = Sprite.GetComponent<BubbleEle>().GetNextMoveLocalPosition();
                 // The first bubble within two radii plus offset counts as hit, so when several are
                 // in range the list order decides which one.
-                if (Vector2.Distance(localPositionNext, gameObject.transform.localPosition) <= Radius * 2f + offset)
+                if (Vector2.Distance(localPositionNext, bubble.transform.localPosition) <= Radius * 2f + offset)
                 {
-                    collisionBubbleSprite = gameObject;
+                    collisionBubbleSprite = bubble;
                     return true;
                 }
             }
@@ -506,47 +506,47 @@ namespace Assets.Scripts.Component.Page
         }
         private void AddLeaveBubble()
         {
-            float[] array = new float[GRID_X_SIZE];
+            float[] distance = new float[GRID_X_SIZE];
             for (int i = 0; i < GRID_X_SIZE; i++)
             {
                 // Top-row column centres are at x = -197 + 44*i, so column 0 is at -197 and column
                 // 9 at 199. Only x is compared.
-                array[i] = Vector2.Distance(new Vector2(-197 + i * 44, 0f), new Vector2(localPositionNext.x, 0f));
+                distance[i] = Vector2.Distance(new Vector2(-197 + i * 44, 0f), new Vector2(localPositionNext.x, 0f));
             }
-            int num = -1;
-            float num2 = 0f;
-            for (int j = 0; j < array.Length; j++)
+            int index = -1;
+            float minDistance = 0f;
+            for (int j = 0; j < distance.Length; j++)
             {
                 if (j == 0)
                 {
-                    num = 0;
-                    num2 = array[0];
+                    index = 0;
+                    minDistance = distance[0];
                 }
-                else if (array[j] < num2)
+                else if (distance[j] < minDistance)
                 {
-                    num2 = array[j];
-                    num = j;
+                    minDistance = distance[j];
+                    index = j;
                 }
             }
             // While the nearest top cell is taken, the search moves to the nearest column not yet
             // tried. If every column has been tried it stops.
-            while (ExsitBubble[0][num] != null)
+            while (ExsitBubble[0][index] != null)
             {
-                array[num] = float.MaxValue;
-                int next = Array.IndexOf(array, array.Min());
-                if (array[next] < float.MaxValue)
+                distance[index] = float.MaxValue;
+                int next = Array.IndexOf(distance, distance.Min());
+                if (distance[next] < float.MaxValue)
                 {
-                    num = next;
+                    index = next;
                 }
                 else
                 {
                     break;
                 }
             }
-            ExsitBubble[0][num] = (UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]) as GameObject);
-            Util.Extension.AddGo(gameObjContainer, ExsitBubble[0][num], 0 + "_" + num, string.Empty);
-            ExsitBubble[0][num].GetComponent<BubbleEle>().Initialize(0, num, checkBubble.GetComponent<BubbleEle>().kind, false, false, false);
-            newBubble = ExsitBubble[0][num];
+            ExsitBubble[0][index] = (UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]) as GameObject);
+            Util.Extension.AddGo(gameObjContainer, ExsitBubble[0][index], 0 + "_" + index, string.Empty);
+            ExsitBubble[0][index].GetComponent<BubbleEle>().Initialize(0, index, checkBubble.GetComponent<BubbleEle>().kind, false, false, false);
+            newBubble = ExsitBubble[0][index];
             // The shot is now part of the grid, so the pending check list is cleared.
             CheckList.Clear();
         }

@@ -616,7 +616,7 @@ namespace Assets.Scripts.Component.Page
             //自动判断下落气泡
             CheckFallBobble();
 
-            bool flag = false;
+            bool found = false;
 
             // Finds the first top-row bubble that sits above y = 460 in page space. newBubble is
             // set only for the effect call below.
@@ -627,10 +627,10 @@ namespace Assets.Scripts.Component.Page
                     if (gameObjContainer.transform.localPosition.y + ExsitBubble[0][i].transform.localPosition.y > 460f)
                     {
                         newBubble = ExsitBubble[0][i];
-                        flag = true;
+                        found = true;
                     }
 
-                    if (flag)
+                    if (found)
                     {
                         break;
                     }

@@ -487,7 +487,7 @@ namespace Assets.Scripts.Component.Page
             moneyEle.SetNumber(PlayerData.Instance.Coins);
             scoreEle.SetNumber(CurSceneLevelData.Score);
 
-            int num = 0;
+            int bubbleCount = 0;
             for (int i = 0; i < GRID_Y_SIZE; i++)
             {
                 for (int j = 0; j < GRID_X_SIZE; j++)
@@ -496,7 +496,7 @@ namespace Assets.Scripts.Component.Page
                     {
                         if (ExsitBubble[i][j].GetComponent<BubbleEle>().kind != BubbleKind.Money)
                         {
-                            num++;
+                            bubbleCount++;
                         }
                     }
                 }
@@ -504,7 +504,7 @@ namespace Assets.Scripts.Component.Page
 
             // The star target counts every non-money bubble at 100 points, times starScoreScale.
             // For example, 30 bubbles give 30 * 100 * 5 = 15000.
-            totalBubbleScore = num * 100 * starScoreScale;
+            totalBubbleScore = bubbleCount * 100 * starScoreScale;
 
             // The bt3 battery always starts with a Special bubble in hand. The next bubble is
             // always drawn normally.

@@ -59,13 +59,13 @@ namespace Assets.Scripts.Component.Popup
             this.BuyMoreContainer = this.Container.AddGo("BuyMore", string.Empty);
             // The mask is sized to the root's manual resolution, so the whole design area stays
             // covered behind the dialog.
-            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
-            sprite.color = new Color(0f, 0f, 0f, 0.5f);
+            UI2DSprite bgMask = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
+            bgMask.color = new Color(0f, 0f, 0f, 0.5f);
             // An empty click handler lets the mask take taps, so widgets behind the dialog cannot
             // be pressed.
-            sprite.AddClickTrigger<UI2DSprite>(new EventDelegate());
-            UI2DSprite sprite2 = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
-            this.contentLabel = sprite2.gameObject.AddTTLabel("contentLabel", Res.Arial, 21f, new Vector2(152.8f, 66.8f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
+            bgMask.AddClickTrigger<UI2DSprite>(new EventDelegate());
+            UI2DSprite bg = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
+            this.contentLabel = bg.gameObject.AddTTLabel("contentLabel", Res.Arial, 21f, new Vector2(152.8f, 66.8f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
             this.contentLabel.fontStyle = FontStyle.Bold;
             this.contentLabel.pivot = UIWidget.Pivot.Left;
             this.contentLabel.color = new Color(1f, 1f, 1f);
@@ -73,8 +73,8 @@ namespace Assets.Scripts.Component.Popup
             this.contentLabel.spacingY = 3;
             this.contentLabel.transform.localPosition = new Vector3(-153f, 66.8f);
             this.contentLabel.text = string.Empty;
-            sprite2.gameObject.AddUISprite("coinSprite", "TRoot", "coins", 0, new Vector2(0f, 3.9f), false);
-            this.coinLabel = sprite2.gameObject.AddTTLabel("coinLabel", Res.Arial, 28f, new Vector2(0f, 0f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
+            bg.gameObject.AddUISprite("coinSprite", "TRoot", "coins", 0, new Vector2(0f, 3.9f), false);
+            this.coinLabel = bg.gameObject.AddTTLabel("coinLabel", Res.Arial, 28f, new Vector2(0f, 0f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
             this.coinLabel.color = new Color(1f, 0.90196f, 0f, 1f);
             this.coinLabel.fontStyle = FontStyle.Bold;
             this.coinLabel.effectStyle = UILabel.Effect.Shadow;
@@ -82,16 +82,16 @@ namespace Assets.Scripts.Component.Popup
             this.coinLabel.transform.localPosition = new Vector3(-2.4f, 2.1f, 0f);
             // Shows the stored balance until Intial overwrites it with CoinNow.
             this.coinLabel.text = PlayerData.Instance.Coins.ToString();
-            this.coinAddGo = sprite2.gameObject.AddGo("coinAddGo", string.Empty);
-            ButtonEle ele = this.coinAddGo.AddComponent<ButtonEle>();
-            ele.Initialize(2, new Vector2(77.3f, 2.8f), Res.SpriteGet("Protack", "btn_add", false), Res.SpriteGet("Protack", "btn_add_on", false), null, true);
-            ele.OnRelease += new Action<GameObject>(this.OnCoinAddRelease);
-            ButtonEle ele2 = sprite2.gameObject.AddGo("btnUnlock", string.Empty).AddComponent<ButtonEle>();
-            ele2.Initialize(2, new Vector2(-107.1f, -70.6f), Res.SpriteGet("TRoot", "btn_unlock", false), null, null, true);
-            ele2.OnRelease += new Action<GameObject>(this.OnUnlockRelease);
-            ButtonEle ele3 = sprite2.gameObject.AddGo("btnClose", string.Empty).AddComponent<ButtonEle>();
-            ele3.Initialize(2, new Vector2(98.3f, -70.6f), Res.SpriteGet("TRoot", "btn_no", false), null, null, true);
-            ele3.OnRelease += new Action<GameObject>(this.OnCloseRelease);
+            this.coinAddGo = bg.gameObject.AddGo("coinAddGo", string.Empty);
+            ButtonEle btnCoinAdd = this.coinAddGo.AddComponent<ButtonEle>();
+            btnCoinAdd.Initialize(2, new Vector2(77.3f, 2.8f), Res.SpriteGet("Protack", "btn_add", false), Res.SpriteGet("Protack", "btn_add_on", false), null, true);
+            btnCoinAdd.OnRelease += new Action<GameObject>(this.OnCoinAddRelease);
+            ButtonEle btnUnlock = bg.gameObject.AddGo("btnUnlock", string.Empty).AddComponent<ButtonEle>();
+            btnUnlock.Initialize(2, new Vector2(-107.1f, -70.6f), Res.SpriteGet("TRoot", "btn_unlock", false), null, null, true);
+            btnUnlock.OnRelease += new Action<GameObject>(this.OnUnlockRelease);
+            ButtonEle btnClose = bg.gameObject.AddGo("btnClose", string.Empty).AddComponent<ButtonEle>();
+            btnClose.Initialize(2, new Vector2(98.3f, -70.6f), Res.SpriteGet("TRoot", "btn_no", false), null, null, true);
+            btnClose.OnRelease += new Action<GameObject>(this.OnCloseRelease);
         }
 
         /// <summary>

@@ -46,12 +46,12 @@ namespace Assets.Scripts.Component.Popup
         public void IntialBuyMore()
         {
             this.BuyMoreContainer = this.Container.AddGo("BuyMore", string.Empty);
-            UI2DSprite sprite = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
-            sprite.color = new Color(0f, 0f, 0f, 0.5f);
-            sprite.AddClickTrigger<UI2DSprite>(new EventDelegate());
-            UI2DSprite sprite2 = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
-            UI2DSprite sprite3 = sprite2.gameObject.AddUISprite("star", "choose_bg", "star2", 0, new Vector2(-3.4f, 83f), false);
-            this.contentLabel = sprite2.gameObject.AddTTLabel("contentLabel", Res.Arial, 24f, new Vector2(0f, 0f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
+            UI2DSprite bgMask = this.BuyMoreContainer.AddUISprite("bgMask", "TRoot", "white10_10", 0, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
+            bgMask.color = new Color(0f, 0f, 0f, 0.5f);
+            bgMask.AddClickTrigger<UI2DSprite>(new EventDelegate());
+            UI2DSprite bg = this.Container.AddUISprite("bg", "TRoot", "common_bg", 0, Vector2.zero, new Vector4(31f, 31f, 31f, 31f), new Vector2(440f, 258f), false);
+            UI2DSprite star = bg.gameObject.AddUISprite("star", "choose_bg", "star2", 0, new Vector2(-3.4f, 83f), false);
+            this.contentLabel = bg.gameObject.AddTTLabel("contentLabel", Res.Arial, 24f, new Vector2(0f, 0f), 100, UILabel.Overflow.ResizeFreely, NGUIText.Alignment.Automatic, UIWidget.Pivot.Center);
             this.contentLabel.fontStyle = FontStyle.Bold;
             this.contentLabel.pivot = UIWidget.Pivot.Left;
             this.contentLabel.color = new Color(1f, 1f, 1f);
@@ -59,12 +59,12 @@ namespace Assets.Scripts.Component.Popup
             this.contentLabel.spacingY = 6;
             this.contentLabel.transform.localPosition = new Vector3(-175.1f, 47.8f);
             this.contentLabel.text = string.Empty;
-            ButtonEle ele = sprite2.gameObject.AddGo("btnUnlock", string.Empty).AddComponent<ButtonEle>();
-            ele.Initialize(2, new Vector2(-107.1f, -70.6f), Res.SpriteGet("TRoot", "btn_unlock", false), null, null, true);
-            ele.OnRelease += new Action<GameObject>(this.OnUnlockRelease);
-            ButtonEle ele2 = sprite2.gameObject.AddGo("btnClose", string.Empty).AddComponent<ButtonEle>();
-            ele2.Initialize(2, new Vector2(98.3f, -70.6f), Res.SpriteGet("TRoot", "btn_no", false), null, null, true);
-            ele2.OnRelease += new Action<GameObject>(this.OnCloseRelease);
+            ButtonEle btnUnlock = bg.gameObject.AddGo("btnUnlock", string.Empty).AddComponent<ButtonEle>();
+            btnUnlock.Initialize(2, new Vector2(-107.1f, -70.6f), Res.SpriteGet("TRoot", "btn_unlock", false), null, null, true);
+            btnUnlock.OnRelease += new Action<GameObject>(this.OnUnlockRelease);
+            ButtonEle btnClose = bg.gameObject.AddGo("btnClose", string.Empty).AddComponent<ButtonEle>();
+            btnClose.Initialize(2, new Vector2(98.3f, -70.6f), Res.SpriteGet("TRoot", "btn_no", false), null, null, true);
+            btnClose.OnRelease += new Action<GameObject>(this.OnCloseRelease);
         }
 
         /// <summary>

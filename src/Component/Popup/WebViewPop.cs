@@ -41,8 +41,8 @@ namespace Assets.Scripts.Component.Popup
 
             // The 0.7 alpha mask is drawn at depth 2. Unlike the other pop-ups, it has no click
             // trigger.
-            UI2DSprite sprite = base.gameObject.AddUISprite("bgMask", "TRoot", "white10_10", 2, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
-            sprite.color = new Color(0f, 0f, 0f, 0.7f);
+            UI2DSprite bgMask = base.gameObject.AddUISprite("bgMask", "TRoot", "white10_10", 2, new Vector2(0f, 0f), new Vector4(2f, 2f, 2f, 2f), new Vector2(UIRoot.list[0].manualWidth, UIRoot.list[0].manualHeight), false);
+            bgMask.color = new Color(0f, 0f, 0f, 0.7f);
         }
 
         /// <summary>
