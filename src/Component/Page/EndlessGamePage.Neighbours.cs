@@ -373,19 +373,19 @@ namespace Assets.Scripts.Component.Page
                         // which can be used to stagger removal.
                         Bubble.GetComponent<BubbleEle>().orderIndex = OrderIndex;
                         SameKindNeighbors.Add(Bubble);
-                        short newGridX1 = (short)Bubble.GetComponent<BubbleEle>().newGridX;
-                        short gridY1 = (short)Bubble.GetComponent<BubbleEle>().gridY;
+                        short neighborGridX = (short)Bubble.GetComponent<BubbleEle>().newGridX;
+                        short neighborGridY = (short)Bubble.GetComponent<BubbleEle>().gridY;
                         OrderIndex++;
-                        this.GetSameKindNeighbors(SameKindNeighbors, newGridX1, gridY1, Bubble.GetComponent<BubbleEle>().kind, OrderIndex);
+                        this.GetSameKindNeighbors(SameKindNeighbors, neighborGridX, neighborGridY, Bubble.GetComponent<BubbleEle>().kind, OrderIndex);
                     }
                     else if (Bubble.GetComponent<BubbleEle>().kind == BubbleKind.Special)
                     {
                         Bubble.GetComponent<BubbleEle>().orderIndex = OrderIndex;
                         SameKindNeighbors.Add(Bubble);
-                        short newGridX1 = (short)Bubble.GetComponent<BubbleEle>().newGridX;
-                        short gridY1 = (short)Bubble.GetComponent<BubbleEle>().gridY;
+                        short neighborGridX = (short)Bubble.GetComponent<BubbleEle>().newGridX;
+                        short neighborGridY = (short)Bubble.GetComponent<BubbleEle>().gridY;
                         tempIndex++;
-                        this.GetSameKindNeighbors(SameKindNeighbors, newGridX1, gridY1, Kind, tempIndex);
+                        this.GetSameKindNeighbors(SameKindNeighbors, neighborGridX, neighborGridY, Kind, tempIndex);
                     }
                 }
             }
