@@ -151,20 +151,20 @@ namespace Assets.Scripts.Component.Page
                         // The moving shot is a new bubble, not the player sprite. It copies the
                         // player's kind and starts in the Move state at the aimed angle.
                         this.checkBubble = (GameObject)UnityEngine.Object.Instantiate(Res.GameObjects["Bubble"]);
-                        BubbleEle component3 = this.checkBubble.GetComponent<BubbleEle>();
-                        component3.Initialize(-1, -1, this.playerSprite.GetComponent<BubbleEle>().kind, false, false, false);
-                        component3.ChangeState(BubbleState.Move);
-                        component3.MoveAngle = this.angle;
-                        component3.IsFire = true;
+                        BubbleEle checkBubbleEle = this.checkBubble.GetComponent<BubbleEle>();
+                        checkBubbleEle.Initialize(-1, -1, this.playerSprite.GetComponent<BubbleEle>().kind, false, false, false);
+                        checkBubbleEle.ChangeState(BubbleState.Move);
+                        checkBubbleEle.MoveAngle = this.angle;
+                        checkBubbleEle.IsFire = true;
                         // An iron ball gets its own launch sound and firing setup. After launch it
                         // is handled separately, because it keeps flying through bubbles.
-                        if (component3.kind == BubbleKind.IronBall)
+                        if (checkBubbleEle.kind == BubbleKind.IronBall)
                         {
                             if (CommonSetting.Instance.IsSound)
                             {
                                 AudioSource.PlayClipAtPoint(Res.AudioClips["ironball_fire"], this.gameContainer.transform.position);
                             }
-                            component3.SetIronBallFire(this.angle);
+                            checkBubbleEle.SetIronBallFire(this.angle);
                         }
                         // The shot is parented to gameObjContainer, the scrolling board, so it
                         // moves with the board while it flies. Its world position is copied from
@@ -197,17 +197,17 @@ namespace Assets.Scripts.Component.Page
                         }
                         if (this.checkBubble != null)
                         {
-                            BubbleEle component4 = this.checkBubble.GetComponent<BubbleEle>();
+                            BubbleEle checkBubbleEle = this.checkBubble.GetComponent<BubbleEle>();
                             // An iron ball leaves play when its board position plus the board
                             // offset reaches 400 or more, or when its x goes outside ±240. For
                             // example, a ball at local y 450 on a board shifted to -60 sits at 390
                             // and keeps flying. At local y 470 it sits at 410 and is removed.
                             // Removing it clears fire, setAngle and addFirstRow so the next shot
                             // can start.
-                            if (component4.kind == BubbleKind.IronBall)
+                            if (checkBubbleEle.kind == BubbleKind.IronBall)
                             {
                                 this.fireIronball = true;
-                                if (component4.transform.localPosition.y + this.gameObjContainer.transform.localPosition.y >= 400f || component4.transform.localPosition.x > 240f || component4.transform.localPosition.x < -240f)
+                                if (checkBubbleEle.transform.localPosition.y + this.gameObjContainer.transform.localPosition.y >= 400f || checkBubbleEle.transform.localPosition.x > 240f || checkBubbleEle.transform.localPosition.x < -240f)
                                 {
                                     this.fire = false;
                                     this.setAngle = false;
@@ -257,17 +257,17 @@ namespace Assets.Scripts.Component.Page
                                     {
                                         AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
                                     }
-                                    int newGridX = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
+                                    int hitGridX = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
                                     for (int k = 0; k < this.GRID_X_SIZE; k++)
                                     {
-                                        if (this.ExsitBubble[newGridX][k] != null)
+                                        if (this.ExsitBubble[hitGridX][k] != null)
                                         {
-                                            this.ExsitBubble[newGridX][k].GetComponent<BubbleEle>().effect = true;
+                                            this.ExsitBubble[hitGridX][k].GetComponent<BubbleEle>().effect = true;
                                             // Cells are queued in RemoveList and nulled in the
                                             // grid right away. This way CheckFallBobble below
                                             // already treats them as gone.
-                                            this.RemoveList.Add(this.ExsitBubble[newGridX][k]);
-                                            this.ExsitBubble[newGridX][k] = null;
+                                            this.RemoveList.Add(this.ExsitBubble[hitGridX][k]);
+                                            this.ExsitBubble[hitGridX][k] = null;
                                         }
                                     }
                                     // After any removal, bubbles no longer held up are collected
@@ -279,12 +279,12 @@ namespace Assets.Scripts.Component.Page
                                     {
                                         for (int l = 0; l < this.fallKindNeighbors.Count; l++)
                                         {
-                                            int newGridX2 = this.fallKindNeighbors[l].GetComponent<BubbleEle>().newGridX;
+                                            int newGridX = this.fallKindNeighbors[l].GetComponent<BubbleEle>().newGridX;
                                             int gridY = this.fallKindNeighbors[l].GetComponent<BubbleEle>().gridY;
-                                            if (this.ExsitBubble[newGridX2][gridY] != null)
+                                            if (this.ExsitBubble[newGridX][gridY] != null)
                                             {
-                                                this.FallList.Add(this.ExsitBubble[newGridX2][gridY]);
-                                                this.ExsitBubble[newGridX2][gridY] = null;
+                                                this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                this.ExsitBubble[newGridX][gridY] = null;
                                             }
                                         }
                                         // Electric and iron-ball paths add to totalFallCount. The
@@ -297,13 +297,13 @@ namespace Assets.Scripts.Component.Page
                                 {
                                     // An iron ball hitting any other bubble removes just that one
                                     // cell.
-                                    int newGridX3 = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-                                    int gridY2 = this.collisionBubbleSprite.GetComponent<BubbleEle>().gridY;
-                                    if (this.ExsitBubble[newGridX3][gridY2] != null)
+                                    int hitGridX = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
+                                    int hitGridY = this.collisionBubbleSprite.GetComponent<BubbleEle>().gridY;
+                                    if (this.ExsitBubble[hitGridX][hitGridY] != null)
                                     {
-                                        this.ExsitBubble[newGridX3][gridY2].GetComponent<BubbleEle>().effect = true;
-                                        this.RemoveList.Add(this.ExsitBubble[newGridX3][gridY2]);
-                                        this.ExsitBubble[newGridX3][gridY2] = null;
+                                        this.ExsitBubble[hitGridX][hitGridY].GetComponent<BubbleEle>().effect = true;
+                                        this.RemoveList.Add(this.ExsitBubble[hitGridX][hitGridY]);
+                                        this.ExsitBubble[hitGridX][hitGridY] = null;
                                     }
                                     // collisionBubbleSprite is cleared so later code in this frame
                                     // does not act on the removed bubble.
@@ -313,12 +313,12 @@ namespace Assets.Scripts.Component.Page
                                     {
                                         for (int m = 0; m < this.fallKindNeighbors.Count; m++)
                                         {
-                                            int newGridX4 = this.fallKindNeighbors[m].GetComponent<BubbleEle>().newGridX;
-                                            int gridY3 = this.fallKindNeighbors[m].GetComponent<BubbleEle>().gridY;
-                                            if (this.ExsitBubble[newGridX4][gridY3] != null)
+                                            int newGridX = this.fallKindNeighbors[m].GetComponent<BubbleEle>().newGridX;
+                                            int gridY = this.fallKindNeighbors[m].GetComponent<BubbleEle>().gridY;
+                                            if (this.ExsitBubble[newGridX][gridY] != null)
                                             {
-                                                this.FallList.Add(this.ExsitBubble[newGridX4][gridY3]);
-                                                this.ExsitBubble[newGridX4][gridY3] = null;
+                                                this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                this.ExsitBubble[newGridX][gridY] = null;
                                             }
                                         }
                                         this.totalFallCount += this.fallKindNeighbors.Count;
@@ -335,27 +335,27 @@ namespace Assets.Scripts.Component.Page
                                 {
                                     AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
                                 }
-                                int newGridX5 = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
+                                int hitGridX = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
                                 for (int n = 0; n < this.GRID_X_SIZE; n++)
                                 {
-                                    if (this.ExsitBubble[newGridX5][n] != null)
+                                    if (this.ExsitBubble[hitGridX][n] != null)
                                     {
-                                        this.ExsitBubble[newGridX5][n].GetComponent<BubbleEle>().effect = true;
-                                        this.RemoveList.Add(this.ExsitBubble[newGridX5][n]);
-                                        this.ExsitBubble[newGridX5][n] = null;
+                                        this.ExsitBubble[hitGridX][n].GetComponent<BubbleEle>().effect = true;
+                                        this.RemoveList.Add(this.ExsitBubble[hitGridX][n]);
+                                        this.ExsitBubble[hitGridX][n] = null;
                                     }
                                 }
                                 this.fallKindNeighbors = this.CheckFallBobble();
                                 if (this.fallKindNeighbors != null)
                                 {
-                                    for (int num3 = 0; num3 < this.fallKindNeighbors.Count; num3++)
+                                    for (int i = 0; i < this.fallKindNeighbors.Count; i++)
                                     {
-                                        int newGridX6 = this.fallKindNeighbors[num3].GetComponent<BubbleEle>().newGridX;
-                                        int gridY4 = this.fallKindNeighbors[num3].GetComponent<BubbleEle>().gridY;
-                                        if (this.ExsitBubble[newGridX6][gridY4] != null)
+                                        int newGridX = this.fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                        int gridY = this.fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                        if (this.ExsitBubble[newGridX][gridY] != null)
                                         {
-                                            this.FallList.Add(this.ExsitBubble[newGridX6][gridY4]);
-                                            this.ExsitBubble[newGridX6][gridY4] = null;
+                                            this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                            this.ExsitBubble[newGridX][gridY] = null;
                                         }
                                     }
                                     this.totalFallCount += this.fallKindNeighbors.Count;
@@ -406,9 +406,9 @@ namespace Assets.Scripts.Component.Page
                                         AudioSource.PlayClipAtPoint(Res.AudioClips["bombo"], this.gameContainer.transform.position);
                                     }
                                     List<Sprite> list = new List<Sprite>();
-                                    for (int num4 = 0; num4 < 9; num4++)
+                                    for (int i = 0; i < 9; i++)
                                     {
-                                        list.Add(Res.SpriteGet("PlayScreen", "bz_" + num4, false));
+                                        list.Add(Res.SpriteGet("PlayScreen", "bz_" + i, false));
                                     }
                                     FrameEle frameEle = this.gameContainer.gameObject.AddGo("baoza", string.Empty).AddComponent<FrameEle>();
                                     frameEle.transform.position = this.checkBubble.transform.position;
@@ -420,15 +420,15 @@ namespace Assets.Scripts.Component.Page
                                     this.nearBombNeighbors = this.RemoveNearBombBubble(this.collisionBubbleSprite);
                                     if (this.nearBombNeighbors.Count > 0)
                                     {
-                                        // Null entries are removed in place. num5-- steps back so
+                                        // Null entries are removed in place. i-- steps back so
                                         // that the element shifted into the freed index is still
                                         // checked.
-                                        for (int num5 = 0; num5 < this.nearBombNeighbors.Count; num5++)
+                                        for (int i = 0; i < this.nearBombNeighbors.Count; i++)
                                         {
-                                            if (this.nearBombNeighbors[num5] == null)
+                                            if (this.nearBombNeighbors[i] == null)
                                             {
-                                                this.nearBombNeighbors.Remove(this.nearBombNeighbors[num5]);
-                                                num5--;
+                                                this.nearBombNeighbors.Remove(this.nearBombNeighbors[i]);
+                                                i--;
                                             }
                                         }
                                         // The combo goes up only when the blast set still holds
@@ -438,35 +438,35 @@ namespace Assets.Scripts.Component.Page
                                             this.isCombo = true;
                                             EndlessGameConfig.Combo++;
                                         }
-                                        for (int num6 = 0; num6 < this.nearBombNeighbors.Count; num6++)
+                                        for (int i = 0; i < this.nearBombNeighbors.Count; i++)
                                         {
-                                            if (this.nearBombNeighbors[num6] != null)
+                                            if (this.nearBombNeighbors[i] != null)
                                             {
-                                                int newGridX7 = this.nearBombNeighbors[num6].GetComponent<BubbleEle>().newGridX;
-                                                int gridY5 = this.nearBombNeighbors[num6].GetComponent<BubbleEle>().gridY;
+                                                int newGridX = this.nearBombNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                int gridY = this.nearBombNeighbors[i].GetComponent<BubbleEle>().gridY;
                                                 // Blasted bubbles are set to WillFall and marked
                                                 // with effect before they are queued for removal and
                                                 // cleared from the grid.
-                                                this.ExsitBubble[newGridX7][gridY5].GetComponent<BubbleEle>().state = BubbleState.WillFall;
-                                                this.ExsitBubble[newGridX7][gridY5].GetComponent<BubbleEle>().effect = true;
-                                                this.RemoveList.Add(this.ExsitBubble[newGridX7][gridY5]);
-                                                this.ExsitBubble[newGridX7][gridY5] = null;
+                                                this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().state = BubbleState.WillFall;
+                                                this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().effect = true;
+                                                this.RemoveList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                this.ExsitBubble[newGridX][gridY] = null;
                                             }
                                         }
                                         this.fallKindNeighbors = this.CheckFallBobble();
                                         if (this.fallKindNeighbors != null)
                                         {
-                                            for (int num7 = 0; num7 < this.fallKindNeighbors.Count; num7++)
+                                            for (int i = 0; i < this.fallKindNeighbors.Count; i++)
                                             {
-                                                if (this.fallKindNeighbors[num7] != null)
+                                                if (this.fallKindNeighbors[i] != null)
                                                 {
-                                                    int newGridX8 = this.fallKindNeighbors[num7].GetComponent<BubbleEle>().newGridX;
-                                                    int gridY6 = this.fallKindNeighbors[num7].GetComponent<BubbleEle>().gridY;
-                                                    if (this.ExsitBubble[newGridX8][gridY6] != null)
+                                                    int newGridX = this.fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                    int gridY = this.fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                    if (this.ExsitBubble[newGridX][gridY] != null)
                                                     {
-                                                        this.ExsitBubble[newGridX8][gridY6].GetComponent<BubbleEle>().state = BubbleState.WillFall;
-                                                        this.FallList.Add(this.ExsitBubble[newGridX8][gridY6]);
-                                                        this.ExsitBubble[newGridX8][gridY6] = null;
+                                                        this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().state = BubbleState.WillFall;
+                                                        this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                        this.ExsitBubble[newGridX][gridY] = null;
                                                     }
                                                 }
                                             }
@@ -522,9 +522,9 @@ namespace Assets.Scripts.Component.Page
                                         if (this.newBubble != null)
                                         {
                                             List<GameObject> neighbors = this.GetNeighbors(this.newBubble.GetComponent<BubbleEle>().newGridX, this.newBubble.GetComponent<BubbleEle>().gridY);
-                                            for (int num8 = 0; num8 < neighbors.Count; num8++)
+                                            for (int i = 0; i < neighbors.Count; i++)
                                             {
-                                                GameObject bubble = neighbors[num8];
+                                                GameObject bubble = neighbors[i];
                                                 // A special neighbour matches the shot's colour when
                                                 // the shot is an ordinary colour.
                                                 if (bubble.GetComponent<BubbleEle>().kind == BubbleKind.Special)
@@ -534,12 +534,12 @@ namespace Assets.Scripts.Component.Page
                                                         List<GameObject> sameKindNeighbors = this.GetSameKindNeighbors(bubble, this.newBubble.GetComponent<BubbleEle>().kind);
                                                         if (sameKindNeighbors.Count > 2)
                                                         {
-                                                            for (int num9 = 0; num9 < sameKindNeighbors.Count; num9++)
+                                                            for (int j = 0; j < sameKindNeighbors.Count; j++)
                                                             {
-                                                                GameObject gameObject = sameKindNeighbors[num9];
-                                                                if (!this.sameKindNeighbors.Contains(gameObject))
+                                                                GameObject sameBubble = sameKindNeighbors[j];
+                                                                if (!this.sameKindNeighbors.Contains(sameBubble))
                                                                 {
-                                                                    this.sameKindNeighbors.Add(gameObject);
+                                                                    this.sameKindNeighbors.Add(sameBubble);
                                                                 }
                                                             }
                                                             break;
@@ -548,53 +548,53 @@ namespace Assets.Scripts.Component.Page
                                                     else
                                                     {
                                                         BubbleKind bubbleKind = BubbleKind.Null;
-                                                        List<GameObject> neighbors2 = this.GetNeighbors(bubble.GetComponent<BubbleEle>().newGridX, bubble.GetComponent<BubbleEle>().gridY);
-                                                        for (int num10 = 0; num10 < neighbors2.Count; num10++)
+                                                        List<GameObject> specialNeighbors = this.GetNeighbors(bubble.GetComponent<BubbleEle>().newGridX, bubble.GetComponent<BubbleEle>().gridY);
+                                                        for (int j = 0; j < specialNeighbors.Count; j++)
                                                         {
-                                                            GameObject gameObject2 = neighbors2[num10];
-                                                            if (gameObject2.GetComponent<BubbleEle>().kind != BubbleKind.Special)
+                                                            GameObject neighbor = specialNeighbors[j];
+                                                            if (neighbor.GetComponent<BubbleEle>().kind != BubbleKind.Special)
                                                             {
-                                                                bubbleKind = gameObject2.GetComponent<BubbleEle>().kind;
+                                                                bubbleKind = neighbor.GetComponent<BubbleEle>().kind;
                                                                 break;
                                                             }
                                                         }
-                                                        neighbors2 = this.GetNeighbors(bubble.GetComponent<BubbleEle>().newGridX, bubble.GetComponent<BubbleEle>().gridY);
-                                                        if (neighbors2.Count > 1)
+                                                        specialNeighbors = this.GetNeighbors(bubble.GetComponent<BubbleEle>().newGridX, bubble.GetComponent<BubbleEle>().gridY);
+                                                        if (specialNeighbors.Count > 1)
                                                         {
-                                                            for (int num11 = 0; num11 < neighbors2.Count; num11++)
+                                                            for (int j = 0; j < specialNeighbors.Count; j++)
                                                             {
-                                                                GameObject gameObject3 = neighbors2[num11];
-                                                                if (gameObject3.GetComponent<BubbleEle>().kind != BubbleKind.Special)
+                                                                GameObject neighbor = specialNeighbors[j];
+                                                                if (neighbor.GetComponent<BubbleEle>().kind != BubbleKind.Special)
                                                                 {
-                                                                    bubbleKind = gameObject3.GetComponent<BubbleEle>().kind;
+                                                                    bubbleKind = neighbor.GetComponent<BubbleEle>().kind;
                                                                     break;
                                                                 }
                                                             }
                                                         }
-                                                        neighbors2 = this.GetNeighbors(this.newBubble.GetComponent<BubbleEle>().newGridX, this.newBubble.GetComponent<BubbleEle>().gridY);
-                                                        if (neighbors2.Count > 1)
+                                                        specialNeighbors = this.GetNeighbors(this.newBubble.GetComponent<BubbleEle>().newGridX, this.newBubble.GetComponent<BubbleEle>().gridY);
+                                                        if (specialNeighbors.Count > 1)
                                                         {
-                                                            for (int num12 = 0; num12 < neighbors2.Count; num12++)
+                                                            for (int j = 0; j < specialNeighbors.Count; j++)
                                                             {
-                                                                GameObject gameObject4 = neighbors2[num12];
-                                                                if (gameObject4.GetComponent<BubbleEle>().kind != BubbleKind.Special)
+                                                                GameObject neighbor = specialNeighbors[j];
+                                                                if (neighbor.GetComponent<BubbleEle>().kind != BubbleKind.Special)
                                                                 {
-                                                                    bubbleKind = gameObject4.GetComponent<BubbleEle>().kind;
+                                                                    bubbleKind = neighbor.GetComponent<BubbleEle>().kind;
                                                                     break;
                                                                 }
                                                             }
                                                         }
-                                                        neighbors2 = this.GetSameKindNeighbors(bubble, bubbleKind);
+                                                        specialNeighbors = this.GetSameKindNeighbors(bubble, bubbleKind);
                                                         // The group found with the chosen colour must have
                                                         // more than 2 members to count.
-                                                        if (neighbors2.Count > 2)
+                                                        if (specialNeighbors.Count > 2)
                                                         {
-                                                            for (int num13 = 0; num13 < neighbors2.Count; num13++)
+                                                            for (int j = 0; j < specialNeighbors.Count; j++)
                                                             {
-                                                                GameObject gameObject5 = neighbors2[num13];
-                                                                if (!this.sameKindNeighbors.Contains(gameObject5))
+                                                                GameObject sameBubble = specialNeighbors[j];
+                                                                if (!this.sameKindNeighbors.Contains(sameBubble))
                                                                 {
-                                                                    this.sameKindNeighbors.Add(gameObject5);
+                                                                    this.sameKindNeighbors.Add(sameBubble);
                                                                 }
                                                             }
                                                             break;
@@ -605,15 +605,15 @@ namespace Assets.Scripts.Component.Page
                                                 {
                                                     // An ordinary neighbour is matched by its own
                                                     // colour.
-                                                    List<GameObject> sameKindNeighbors2 = this.GetSameKindNeighbors(bubble);
-                                                    if (sameKindNeighbors2.Count > 2)
+                                                    List<GameObject> neighborMatches = this.GetSameKindNeighbors(bubble);
+                                                    if (neighborMatches.Count > 2)
                                                     {
-                                                        for (int num14 = 0; num14 < sameKindNeighbors2.Count; num14++)
+                                                        for (int j = 0; j < neighborMatches.Count; j++)
                                                         {
-                                                            GameObject gameObject6 = sameKindNeighbors2[num14];
-                                                            if (!this.sameKindNeighbors.Contains(gameObject6))
+                                                            GameObject sameBubble = neighborMatches[j];
+                                                            if (!this.sameKindNeighbors.Contains(sameBubble))
                                                             {
-                                                                this.sameKindNeighbors.Add(gameObject6);
+                                                                this.sameKindNeighbors.Add(sameBubble);
                                                             }
                                                         }
                                                         break;
@@ -632,20 +632,20 @@ namespace Assets.Scripts.Component.Page
                                             {
                                                 AudioSource.PlayClipAtPoint(Res.AudioClips["bubble_dis"], this.gameContainer.gameObject.transform.position);
                                             }
-                                            for (int num15 = 0; num15 < this.sameKindNeighbors.Count; num15++)
+                                            for (int i = 0; i < this.sameKindNeighbors.Count; i++)
                                             {
-                                                int newGridX9 = this.sameKindNeighbors[num15].GetComponent<BubbleEle>().newGridX;
-                                                int gridY7 = this.sameKindNeighbors[num15].GetComponent<BubbleEle>().gridY;
-                                                if (this.ExsitBubble[newGridX9][gridY7] != null)
+                                                int newGridX = this.sameKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                int gridY = this.sameKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                if (this.ExsitBubble[newGridX][gridY] != null)
                                                 {
                                                     // Each matched bubble is set to WillFall, marked
                                                     // with effect, queued in RemoveList and cleared from
                                                     // the grid. The null check skips cells already
                                                     // removed in this pass.
-                                                    this.ExsitBubble[newGridX9][gridY7].GetComponent<BubbleEle>().state = BubbleState.WillFall;
-                                                    this.ExsitBubble[newGridX9][gridY7].GetComponent<BubbleEle>().effect = true;
-                                                    this.RemoveList.Add(this.ExsitBubble[newGridX9][gridY7]);
-                                                    this.ExsitBubble[newGridX9][gridY7] = null;
+                                                    this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().state = BubbleState.WillFall;
+                                                    this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().effect = true;
+                                                    this.RemoveList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                    this.ExsitBubble[newGridX][gridY] = null;
                                                 }
                                             }
                                         }
@@ -665,15 +665,15 @@ namespace Assets.Scripts.Component.Page
                                         this.fallKindNeighbors = this.CheckFallBobble();
                                         if (this.fallKindNeighbors != null)
                                         {
-                                            for (int num16 = 0; num16 < this.fallKindNeighbors.Count; num16++)
+                                            for (int i = 0; i < this.fallKindNeighbors.Count; i++)
                                             {
-                                                int newGridX10 = this.fallKindNeighbors[num16].GetComponent<BubbleEle>().newGridX;
-                                                int gridY8 = this.fallKindNeighbors[num16].GetComponent<BubbleEle>().gridY;
-                                                if (this.ExsitBubble[newGridX10][gridY8] != null)
+                                                int newGridX = this.fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                int gridY = this.fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                if (this.ExsitBubble[newGridX][gridY] != null)
                                                 {
-                                                    this.ExsitBubble[newGridX10][gridY8].GetComponent<BubbleEle>().state = BubbleState.WillFall;
-                                                    this.FallList.Add(this.ExsitBubble[newGridX10][gridY8]);
-                                                    this.ExsitBubble[newGridX10][gridY8] = null;
+                                                    this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().state = BubbleState.WillFall;
+                                                    this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                    this.ExsitBubble[newGridX][gridY] = null;
                                                 }
                                             }
                                             this.totalFallCount = this.fallKindNeighbors.Count;
@@ -693,27 +693,27 @@ namespace Assets.Scripts.Component.Page
                                         {
                                             AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
                                         }
-                                        int newGridX11 = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-                                        for (int num17 = 0; num17 < this.GRID_X_SIZE; num17++)
+                                        int hitGridX = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
+                                        for (int i = 0; i < this.GRID_X_SIZE; i++)
                                         {
-                                            if (this.ExsitBubble[newGridX11][num17] != null)
+                                            if (this.ExsitBubble[hitGridX][i] != null)
                                             {
-                                                this.ExsitBubble[newGridX11][num17].GetComponent<BubbleEle>().effect = true;
-                                                this.RemoveList.Add(this.ExsitBubble[newGridX11][num17]);
-                                                this.ExsitBubble[newGridX11][num17] = null;
+                                                this.ExsitBubble[hitGridX][i].GetComponent<BubbleEle>().effect = true;
+                                                this.RemoveList.Add(this.ExsitBubble[hitGridX][i]);
+                                                this.ExsitBubble[hitGridX][i] = null;
                                             }
                                         }
                                         this.fallKindNeighbors = this.CheckFallBobble();
                                         if (this.fallKindNeighbors != null)
                                         {
-                                            for (int num18 = 0; num18 < this.fallKindNeighbors.Count; num18++)
+                                            for (int i = 0; i < this.fallKindNeighbors.Count; i++)
                                             {
-                                                int newGridX12 = this.fallKindNeighbors[num18].GetComponent<BubbleEle>().newGridX;
-                                                int gridY9 = this.fallKindNeighbors[num18].GetComponent<BubbleEle>().gridY;
-                                                if (this.ExsitBubble[newGridX12][gridY9] != null)
+                                                int newGridX = this.fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                int gridY = this.fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                if (this.ExsitBubble[newGridX][gridY] != null)
                                                 {
-                                                    this.FallList.Add(this.ExsitBubble[newGridX12][gridY9]);
-                                                    this.ExsitBubble[newGridX12][gridY9] = null;
+                                                    this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                    this.ExsitBubble[newGridX][gridY] = null;
                                                 }
                                             }
                                             this.totalFallCount += this.fallKindNeighbors.Count;
@@ -729,37 +729,37 @@ namespace Assets.Scripts.Component.Page
                                         // Ordinary shot: it sticks next to the bubble it hit, then
                                         // its neighbours are checked for an electric bubble and
                                         // for toxic bubbles.
-                                        int bits2 = this.Correctionbits(this.checkBubble.GetComponent<BubbleEle>(), this.collisionBubbleSprite.GetComponent<BubbleEle>());
+                                        int bits = this.Correctionbits(this.checkBubble.GetComponent<BubbleEle>(), this.collisionBubbleSprite.GetComponent<BubbleEle>());
                                         if (!this.addFirstRow)
                                         {
-                                            this.AddNewBubble(bits2);
+                                            this.AddNewBubble(bits);
                                         }
-                                        bool flag = false;
-                                        bool flag2 = false;
+                                        bool hitElectric = false;
+                                        bool hitToxic = false;
                                         if (this.newBubble != null)
                                         {
-                                            List<GameObject> neighbors3 = this.GetNeighbors(this.newBubble.GetComponent<BubbleEle>().newGridX, this.newBubble.GetComponent<BubbleEle>().gridY);
-                                            for (int num19 = 0; num19 < neighbors3.Count; num19++)
+                                            List<GameObject> neighbors = this.GetNeighbors(this.newBubble.GetComponent<BubbleEle>().newGridX, this.newBubble.GetComponent<BubbleEle>().gridY);
+                                            for (int i = 0; i < neighbors.Count; i++)
                                             {
-                                                GameObject gameObject7 = neighbors3[num19];
+                                                GameObject neighbor = neighbors[i];
                                                 // The first electric neighbour found wins. It
                                                 // becomes collisionBubbleSprite, and its row is
                                                 // cleared below instead of checking for a colour
                                                 // match.
-                                                if (gameObject7 != null && gameObject7.GetComponent<BubbleEle>().kind == BubbleKind.ElectricEffect)
+                                                if (neighbor != null && neighbor.GetComponent<BubbleEle>().kind == BubbleKind.ElectricEffect)
                                                 {
-                                                    flag = true;
-                                                    this.collisionBubbleSprite = gameObject7;
+                                                    hitElectric = true;
+                                                    this.collisionBubbleSprite = neighbor;
                                                     break;
                                                 }
                                                 // Landing next to a toxic bubble costs 1000 points,
                                                 // clamped at zero. It is charged at most once per
-                                                // shot through flag2. It is skipped when the bubble
+                                                // shot through hitToxic. It is skipped when the bubble
                                                 // hit was itself toxic, because that hit was already
                                                 // charged above.
-                                                if (gameObject7.GetComponent<BubbleEle>().IsToxic && !this.collisionBubbleSprite.GetComponent<BubbleEle>().IsToxic && !flag2)
+                                                if (neighbor.GetComponent<BubbleEle>().IsToxic && !this.collisionBubbleSprite.GetComponent<BubbleEle>().IsToxic && !hitToxic)
                                                 {
-                                                    flag2 = true;
+                                                    hitToxic = true;
                                                     PlayerData.Instance.Score -= 1000;
                                                     if (PlayerData.Instance.Score < 0)
                                                     {
@@ -767,16 +767,16 @@ namespace Assets.Scripts.Component.Page
                                                     }
                                                     if (CommonSetting.Instance.IsSound)
                                                     {
-                                                        AudioSource.PlayClipAtPoint(Res.AudioClips["hit_toxic_bubble"], gameObject7.gameObject.transform.position);
+                                                        AudioSource.PlayClipAtPoint(Res.AudioClips["hit_toxic_bubble"], neighbor.gameObject.transform.position);
                                                     }
-                                                    ScoreUpEle scoreUpEle2 = this.gameContainer.gameObject.AddGo("ScoreUpEle", string.Empty).AddComponent<ScoreUpEle>();
-                                                    scoreUpEle2.Initialize_ToxicScore("-" + 1000.ToString(), gameObject7.transform.position, 0f);
+                                                    ScoreUpEle scoreUpEle = this.gameContainer.gameObject.AddGo("ScoreUpEle", string.Empty).AddComponent<ScoreUpEle>();
+                                                    scoreUpEle.Initialize_ToxicScore("-" + 1000.ToString(), neighbor.transform.position, 0f);
                                                 }
                                             }
                                         }
                                         // Without an electric neighbour, the normal colour match
                                         // runs from the newly placed bubble.
-                                        if (!flag)
+                                        if (!hitElectric)
                                         {
                                             if (this.newBubble != null)
                                             {
@@ -792,38 +792,38 @@ namespace Assets.Scripts.Component.Page
                                                     {
                                                         AudioSource.PlayClipAtPoint(Res.AudioClips["bubble_dis"], this.gameContainer.gameObject.transform.position);
                                                     }
-                                                    for (int num20 = 0; num20 < this.sameKindNeighbors.Count; num20++)
+                                                    for (int i = 0; i < this.sameKindNeighbors.Count; i++)
                                                     {
-                                                        int newGridX13 = this.sameKindNeighbors[num20].GetComponent<BubbleEle>().newGridX;
-                                                        int gridY10 = this.sameKindNeighbors[num20].GetComponent<BubbleEle>().gridY;
-                                                        if (this.ExsitBubble[newGridX13][gridY10] != null)
+                                                        int newGridX = this.sameKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                        int gridY = this.sameKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                        if (this.ExsitBubble[newGridX][gridY] != null)
                                                         {
                                                             // Ice next to each matched bubble is not removed. It
                                                             // thaws into the colour of the matched bubble beside
                                                             // it, and a burst of three ice particle sprites
                                                             // plays.
-                                                            List<GameObject> neighbors4 = this.GetNeighbors(newGridX13, gridY10);
-                                                            for (int num21 = 0; num21 < neighbors4.Count; num21++)
+                                                            List<GameObject> neighbors = this.GetNeighbors(newGridX, gridY);
+                                                            for (int j = 0; j < neighbors.Count; j++)
                                                             {
-                                                                GameObject gameObject8 = neighbors4[num21];
-                                                                if (gameObject8.GetComponent<BubbleEle>().kind == BubbleKind.Ice)
+                                                                GameObject neighbor = neighbors[j];
+                                                                if (neighbor.GetComponent<BubbleEle>().kind == BubbleKind.Ice)
                                                                 {
                                                                     // The ice bubble's kind is changed before SetBubble
                                                                     // is called, so its visual updates to the new
                                                                     // colour.
-                                                                    gameObject8.GetComponent<BubbleEle>().kind = this.sameKindNeighbors[num20].GetComponent<BubbleEle>().kind;
-                                                                    gameObject8.GetComponent<BubbleEle>().SetBubble();
+                                                                    neighbor.GetComponent<BubbleEle>().kind = this.sameKindNeighbors[i].GetComponent<BubbleEle>().kind;
+                                                                    neighbor.GetComponent<BubbleEle>().SetBubble();
                                                                     if (CommonSetting.Instance.IsSound)
                                                                     {
-                                                                        AudioSource.PlayClipAtPoint(Res.AudioClips["ice_breaking"], gameObject8.gameObject.transform.position);
+                                                                        AudioSource.PlayClipAtPoint(Res.AudioClips["ice_breaking"], neighbor.gameObject.transform.position);
                                                                     }
-                                                                    List<Sprite> list3 = new List<Sprite>();
-                                                                    list3.Add(Res.SpriteGet("PlayScreen", "lizi_ice_01", false));
-                                                                    list3.Add(Res.SpriteGet("PlayScreen", "lizi_ice_02", false));
-                                                                    list3.Add(Res.SpriteGet("PlayScreen", "lizi_ice_03", false));
+                                                                    List<Sprite> iceSprites = new List<Sprite>();
+                                                                    iceSprites.Add(Res.SpriteGet("PlayScreen", "lizi_ice_01", false));
+                                                                    iceSprites.Add(Res.SpriteGet("PlayScreen", "lizi_ice_02", false));
+                                                                    iceSprites.Add(Res.SpriteGet("PlayScreen", "lizi_ice_03", false));
                                                                     ParticleEleContainer particleEleContainer = this.gameContainer.gameObject.AddGo("ParticleEleContainer", string.Empty).AddComponent<ParticleEleContainer>();
-                                                                    particleEleContainer.gameObject.transform.position = gameObject8.transform.position;
-                                                                    particleEleContainer.Initialize(ParticleEleContainerData.ParticleEleContainerDatas["Ice"], list3);
+                                                                    particleEleContainer.gameObject.transform.position = neighbor.transform.position;
+                                                                    particleEleContainer.Initialize(ParticleEleContainerData.ParticleEleContainerDatas["Ice"], iceSprites);
                                                                     particleEleContainer.AddParticles(new Vector3(0f, 0f), false);
                                                                 }
                                                             }
@@ -831,10 +831,10 @@ namespace Assets.Scripts.Component.Page
                                                             // neighbours have been checked. GetNeighbors above
                                                             // therefore still sees the grid as it was before
                                                             // this removal.
-                                                            this.ExsitBubble[newGridX13][gridY10].GetComponent<BubbleEle>().state = BubbleState.WillFall;
-                                                            this.ExsitBubble[newGridX13][gridY10].GetComponent<BubbleEle>().effect = true;
-                                                            this.RemoveList.Add(this.ExsitBubble[newGridX13][gridY10]);
-                                                            this.ExsitBubble[newGridX13][gridY10] = null;
+                                                            this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().state = BubbleState.WillFall;
+                                                            this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().effect = true;
+                                                            this.RemoveList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                            this.ExsitBubble[newGridX][gridY] = null;
                                                         }
                                                     }
                                                 }
@@ -850,15 +850,15 @@ namespace Assets.Scripts.Component.Page
                                                 this.fallKindNeighbors = this.CheckFallBobble();
                                                 if (this.fallKindNeighbors != null)
                                                 {
-                                                    for (int num22 = 0; num22 < this.fallKindNeighbors.Count; num22++)
+                                                    for (int i = 0; i < this.fallKindNeighbors.Count; i++)
                                                     {
-                                                        int newGridX14 = this.fallKindNeighbors[num22].GetComponent<BubbleEle>().newGridX;
-                                                        int gridY11 = this.fallKindNeighbors[num22].GetComponent<BubbleEle>().gridY;
-                                                        if (this.ExsitBubble[newGridX14][gridY11] != null)
+                                                        int newGridX = this.fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                        int gridY = this.fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                        if (this.ExsitBubble[newGridX][gridY] != null)
                                                         {
-                                                            this.ExsitBubble[newGridX14][gridY11].GetComponent<BubbleEle>().state = BubbleState.WillFall;
-                                                            this.FallList.Add(this.ExsitBubble[newGridX14][gridY11]);
-                                                            this.ExsitBubble[newGridX14][gridY11] = null;
+                                                            this.ExsitBubble[newGridX][gridY].GetComponent<BubbleEle>().state = BubbleState.WillFall;
+                                                            this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                            this.ExsitBubble[newGridX][gridY] = null;
                                                         }
                                                     }
                                                     this.totalFallCount = this.fallKindNeighbors.Count;
@@ -875,27 +875,27 @@ namespace Assets.Scripts.Component.Page
                                             {
                                                 AudioSource.PlayClipAtPoint(Res.AudioClips["ele"], this.gameContainer.transform.position);
                                             }
-                                            int newGridX15 = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
-                                            for (int num23 = 0; num23 < this.GRID_X_SIZE; num23++)
+                                            int hitGridX = this.collisionBubbleSprite.GetComponent<BubbleEle>().newGridX;
+                                            for (int i = 0; i < this.GRID_X_SIZE; i++)
                                             {
-                                                if (this.ExsitBubble[newGridX15][num23] != null)
+                                                if (this.ExsitBubble[hitGridX][i] != null)
                                                 {
-                                                    this.ExsitBubble[newGridX15][num23].GetComponent<BubbleEle>().effect = true;
-                                                    this.RemoveList.Add(this.ExsitBubble[newGridX15][num23]);
-                                                    this.ExsitBubble[newGridX15][num23] = null;
+                                                    this.ExsitBubble[hitGridX][i].GetComponent<BubbleEle>().effect = true;
+                                                    this.RemoveList.Add(this.ExsitBubble[hitGridX][i]);
+                                                    this.ExsitBubble[hitGridX][i] = null;
                                                 }
                                             }
                                             this.fallKindNeighbors = this.CheckFallBobble();
                                             if (this.fallKindNeighbors != null)
                                             {
-                                                for (int num24 = 0; num24 < this.fallKindNeighbors.Count; num24++)
+                                                for (int i = 0; i < this.fallKindNeighbors.Count; i++)
                                                 {
-                                                    int newGridX16 = this.fallKindNeighbors[num24].GetComponent<BubbleEle>().newGridX;
-                                                    int gridY12 = this.fallKindNeighbors[num24].GetComponent<BubbleEle>().gridY;
-                                                    if (this.ExsitBubble[newGridX16][gridY12] != null)
+                                                    int newGridX = this.fallKindNeighbors[i].GetComponent<BubbleEle>().newGridX;
+                                                    int gridY = this.fallKindNeighbors[i].GetComponent<BubbleEle>().gridY;
+                                                    if (this.ExsitBubble[newGridX][gridY] != null)
                                                     {
-                                                        this.FallList.Add(this.ExsitBubble[newGridX16][gridY12]);
-                                                        this.ExsitBubble[newGridX16][gridY12] = null;
+                                                        this.FallList.Add(this.ExsitBubble[newGridX][gridY]);
+                                                        this.ExsitBubble[newGridX][gridY] = null;
                                                     }
                                                 }
                                                 this.totalFallCount += this.fallKindNeighbors.Count;
@@ -936,26 +936,26 @@ namespace Assets.Scripts.Component.Page
                 if (this.setGameOverEffect)
                 {
                     this.setGameOverEffect = false;
-                    bool flag3 = false;
+                    bool highBubbleFound = false;
                     // Rows are scanned from the last index toward 0. Bubbles whose board-space y
                     // is 400 or below are queued to fall. The scan stops completely at the first
                     // bubble above 400, so the rest of that row and all rows scanned after it stay
                     // in place.
-                    for (int num25 = this.GRID_Y_SIZE - 1; num25 >= 0; num25--)
+                    for (int i = this.GRID_Y_SIZE - 1; i >= 0; i--)
                     {
-                        for (int num26 = 0; num26 < this.GRID_X_SIZE; num26++)
+                        for (int j = 0; j < this.GRID_X_SIZE; j++)
                         {
-                            if (this.ExsitBubble[num25][num26] != null && this.ExsitBubble[num25][num26].transform.localPosition.y + this.gameObjContainer.transform.localPosition.y <= 400f)
+                            if (this.ExsitBubble[i][j] != null && this.ExsitBubble[i][j].transform.localPosition.y + this.gameObjContainer.transform.localPosition.y <= 400f)
                             {
-                                this.FallList.Add(this.ExsitBubble[num25][num26]);
+                                this.FallList.Add(this.ExsitBubble[i][j]);
                             }
-                            else if (this.ExsitBubble[num25][num26] != null && this.ExsitBubble[num25][num26].transform.localPosition.y + this.gameObjContainer.transform.localPosition.y > 400f)
+                            else if (this.ExsitBubble[i][j] != null && this.ExsitBubble[i][j].transform.localPosition.y + this.gameObjContainer.transform.localPosition.y > 400f)
                             {
-                                flag3 = true;
+                                highBubbleFound = true;
                                 break;
                             }
                         }
-                        if (flag3)
+                        if (highBubbleFound)
                         {
                             break;
                         }
