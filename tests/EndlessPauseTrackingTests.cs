@@ -79,6 +79,15 @@ namespace Tests
             Assert.Equal("ClassicGamePage", s[1].Page);
             Assert.Equal("ChooseClassicLevelPage", s[2].Page);
             Assert.Equal("3", Beside(s[2], "choose_level/power"));
+
+            // From the third launch every third pause left open for the ad delay shows an ad; one continued sooner counts none.
+            string data = Play.NewData();
+            Play.Run("quit\n", data);
+            Play.Run("quit\n", data);
+            string run = Play.Run(ToEndless + "wait 5\ntap btnPause\nwait 0.5\ntap btnContinue\nwait 0.2\n" +
+                                  "tap btnPause\nwait 2\ntap btnContinue\nwait 0.2\ntap btnPause\nwait 2\ntap btnContinue\nwait 0.2\nscreen\n" +
+                                  "tap btnPause\nwait 2\nquit\n", data);
+            Assert.True(run.IndexOf("ad interstitial shown") > run.IndexOf("page EndlessGamePage"), run);
         }
 
         /// <summary>The stats server stand-in, run in this process on a free port, recording to a log file.</summary>

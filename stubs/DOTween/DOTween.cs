@@ -22,6 +22,12 @@ namespace DG.Tweening
             tweens.Clear();
         }
 
+        internal static void Kill(UnityEngine.Object target)
+        {
+            foreach (Tween t in tweens)
+                if (ReferenceEquals(t.target, target)) t.killed = true;
+        }
+
         internal static void Add(Tween t)
         {
             if (runner == null)

@@ -1,4 +1,4 @@
-// Small replacement of DOTween (DG.Tweening): the Transform shortcuts the game uses.
+// Small replacement of DOTween (DG.Tweening): the Transform shortcuts the game uses, and DOKill.
 using System;
 using UnityEngine;
 
@@ -6,6 +6,12 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        // Kills this target's tweens (their callbacks are not called).
+        public static void DOKill(this Component target)
+        {
+            DOTween.Kill(target);
+        }
+
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return SimpleTweener.Vector(target, () => target.localPosition, v => target.localPosition = v, s => endValue, duration);

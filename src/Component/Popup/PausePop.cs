@@ -125,9 +125,10 @@ namespace Assets.Scripts.Component.Popup
 
         public override void Close()
         {
-            // Cleared before base.Close so a pending delay callback is ignored once the popup is
-            // gone.
+            // Cleared before base.Close, and the pending delay tween is killed, so its callback
+            // never runs once the popup is gone, even if the popup is shown again before it ends.
             _adEnabled = false;
+            delayGo.transform.DOKill();
 
             base.Close();
             // Restores the game page that Show hid, on every close path, including Escape from the
